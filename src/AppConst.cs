@@ -126,6 +126,8 @@ public static class AppConst {
 
 	#endregion
 
+	public enum WallPaper { Forest, Desert, Ocean, Luminous }
+
 	#region Fields
 	/// <summary>
 	/// These are runtime switches rather than constants, so they can be changed while the app runs.

@@ -23,6 +23,17 @@ public static class DebugEx
 		}
 	}
 	
+	public static class MsgType
+	{
+		public const int Nothing = 0;
+		public const int IndentSpaceOne = 1;
+	}
+
+	public static void LogMethod()
+	{
+		LogMethod(0, null);
+	}
+
 	public static void LogMethod(int level, Component component)
 	{
 		if(level >= logLevel) {
@@ -50,3 +61,17 @@ public static class DebugEx
 		return string.Empty;
 	}
 };
+
+public static class DebugLevel
+{
+	public const int Game = 1;
+}
+
+public static class DebugFlags
+{
+	public static class Flags
+	{
+		public const int Default = 1;
+		public const int Save = 1;
+	}
+}

@@ -1,5 +1,5 @@
 using UnityEngine;
-using EZAnimation;
+using static EZAnimation;
 
 public static class EZAnimEx
 {

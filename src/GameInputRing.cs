@@ -236,20 +236,20 @@ public class GameInputRing : MonoBehaviour
 		SaveData save = SaveData.main;
 		
 		// スタート地点での最初のリングを取った場合
-		if (!save.CheckAndFlagTutorialPassed((int)SaveData.TutorialState.FirstRing)) {
+		if (!save.CheckAndFlagTutorialPassed((int)TutorialPassedFlag.Stock)) {
 			GameCommentView.main.SetCategorizedComment(CommentMaster.Category.TutoStock);
 			return;
 		}
 		
 		// スイッチが未押下の場合
-		if (!save.CheckAndFlagTutorialPassed((int)SaveData.TutorialState.FirstSwitchHit + style)) {
-			GameCommentView.main.SetCategorizedComment((CommentMaster.Category)(CommentMaster.Category.TutoGetFlame + style));
+		if (!save.CheckAndFlagTutorialPassed((int)TutorialPassedFlag.Flame + style)) {
+			GameCommentView.main.SetCategorizedComment((CommentMaster.Category)(CommentMaster.Category.TutoFlame + style));
 			return ;
 		}
 		
 		//それ以外はランダム誘導
 		if (save.stageDifficulty == 0 && Random.Range(0,100) < 70) {
-			GameCommentView.main.SetCategorizedComment((CommentMaster.Category)(CommentMaster.Category.HintNeedFlame + style));
+			GameCommentView.main.SetCategorizedComment((CommentMaster.Category)(CommentMaster.Category.ExplainFlame + style));
 			return ;
 		}
 		

@@ -5,7 +5,7 @@ public static class GameObjectEx
 	/// <summary>
 	/// Transform.Find matches a direct child name or a slash path; null when absent.
 	/// </summary>
-	public static GameObject FindChild(GameObject obj, string name)
+	public static GameObject FindChild(this GameObject obj, string name)
 	{
 		Transform child = obj.transform.Find(name);
 		if(child != null)
@@ -50,7 +50,7 @@ public static class GameObjectEx
 	/// <summary>
 	/// Null when the child is missing or lacks a T.
 	/// </summary>
-	public static T FindChildComponent<T>(GameObject obj, string name) where T:Component
+	public static T FindChildComponent<T>(this GameObject obj, string name) where T:Component
 	{
 		GameObject child = FindChild(obj, name);
 		if(child != null) {
@@ -76,7 +76,7 @@ public static class GameObjectEx
 		return go;
 	}
 	
-	public static void DestroyAllChildren(GameObject root)
+	public static void DestroyAllChildren(this GameObject root)
 	{
 		// Destroy is deferred to frame end, so the child list stays intact while enumerating.
 		foreach(Transform child in root.transform) {
@@ -92,7 +92,7 @@ public static class GameObjectEx
 		}
 	}
 	
-	public static void SetActiveForChildren(GameObject root, bool state)
+	public static void SetActiveForChildren(this GameObject root, bool state)
 	{
 		foreach(Transform child in root.transform) {
 			child.gameObject.SetActiveRecursively(state);
@@ -146,7 +146,7 @@ public static class GameObjectEx
 		}
 	}
 	
-	public static void ForEachChildComponentIn<T>(GameObject obj, bool recursive, System.Action<T> del) where T:Component
+	public static void ForEachChildComponentIn<T>(this GameObject obj, bool recursive, System.Action<T> del) where T:Component
 	{
 		if(recursive) {
 			Transform[] trans = obj.GetComponentsInChildren<Transform>(true);

@@ -42,6 +42,10 @@ public class GamePlayer : MonoBehaviour {
     Hurricane,
     Land,
     Count,
+    Max = Count,
+    Dragon = Count,
+    Ring = Count,
+    Ecto = Flame,
   };
 
   // member:

@@ -710,27 +710,27 @@ public class SaveData : MonoBehaviour {
 	public bool CheckAchievement(int id) {
 		switch (id) {
 		case 1:
-			return (extraIntData[(int)ExtraDataItem.ArcadeFirstVictory] >= 1);
+			return (extraIntData[(int)ExtraDataItem.PlayCountInArcadeMode] >= 1);
 		case 2:
-			return (extraIntData[(int)ExtraDataItem.MaxMileage] >= 1000);
+			return (extraIntData[(int)ExtraDataItem.BestRecordInArcadeNormal] >= 1000);
 		case 3:
-			return (extraIntData[(int)ExtraDataItem.MaxMileage] >= 3000);
+			return (extraIntData[(int)ExtraDataItem.BestRecordInArcadeNormal] >= 3000);
 		case 4:
-			return (extraIntData[(int)ExtraDataItem.MaxMileage] >= 5000);
+			return (extraIntData[(int)ExtraDataItem.BestRecordInArcadeNormal] >= 5000);
 		case 5:
-			return (extraIntData[(int)ExtraDataItem.NormalHardModeVictory] >= 2000);
+			return (extraIntData[(int)ExtraDataItem.BestRecordInArcadeHard] >= 2000);
 		case 6:
-			return (extraIntData[(int)ExtraDataItem.NormalHardModeVictory] >= 4000);
+			return (extraIntData[(int)ExtraDataItem.BestRecordInArcadeHard] >= 4000);
 		case 7:
-			return (extraIntData[(int)ExtraDataItem.NormalHardModeVictory] >= 6000);
+			return (extraIntData[(int)ExtraDataItem.BestRecordInArcadeHard] >= 6000);
 		case 8:
-			return (extraIntData[(int)ExtraDataItem.MaxRank] >= 2000);
+			return (extraIntData[(int)ExtraDataItem.BestRecordInArcadeVeryHard] >= 2000);
 		case 9:
-			return (extraIntData[(int)ExtraDataItem.MaxRank] >= 5000);
+			return (extraIntData[(int)ExtraDataItem.BestRecordInArcadeVeryHard] >= 5000);
 		case 10:
-			return (extraIntData[(int)ExtraDataItem.MaxRank] >= 10000);
+			return (extraIntData[(int)ExtraDataItem.BestRecordInArcadeVeryHard] >= 10000);
 		case 11:	// 隠しヒーロー
-			return (extraIntData[(int)ExtraDataItem.GhoulBeats] >= 50);
+			return (extraIntData[(int)ExtraDataItem.TotalGhoulBeats] >= 50);
 		case 12:	// 壁紙コレクター
 			// Achievement 12 is met as soon as any one of the four wallpapers is unlocked.
 			for (int i = 0; i < 4; ++i) {
@@ -740,7 +740,7 @@ public class SaveData : MonoBehaviour {
 			}
 			return false;
 		case 13:	// ソーシャル好き
-			return (extraIntData[(int)ExtraDataItem.AppealedSocially] >= 1);
+			return (extraIntData[(int)ExtraDataItem.IsSNSPosted] >= 1);
 		default:
 			return false;
 		}
@@ -760,10 +760,10 @@ public class SaveData : MonoBehaviour {
 			return true;
 
 		case StageDifficulty.Hard:
-			return extraIntData[(int)ExtraDataItem.MaxMileage] >= 3000;
+			return extraIntData[(int)ExtraDataItem.BestRecordInArcadeNormal] >= 3000;
 		
 		case StageDifficulty.VeryHard:
-			return extraIntData[(int)ExtraDataItem.NormalHardModeVictory] >= 5000;
+			return extraIntData[(int)ExtraDataItem.BestRecordInArcadeHard] >= 5000;
 
 		default:
 			return false;
@@ -785,13 +785,13 @@ public class SaveData : MonoBehaviour {
 		
 		switch ((AppConst.WallPaper)id) {
 		case AppConst.WallPaper.Forest:		// 森の迷宮
-			return (extraIntData[(int)ExtraDataItem.MaxMileage] >= 3000);
+			return (extraIntData[(int)ExtraDataItem.BestRecordInArcadeNormal] >= 3000);
 		case AppConst.WallPaper.Desert:		// 砂漠の蜃気楼
-			return (extraIntData[(int)ExtraDataItem.NormalHardModeVictory] >= 3000);
+			return (extraIntData[(int)ExtraDataItem.BestRecordInArcadeHard] >= 3000);
 		case AppConst.WallPaper.Ocean:		// 深海のさかな
-			return (extraIntData[(int)ExtraDataItem.MaxRank] >= 3000);
+			return (extraIntData[(int)ExtraDataItem.BestRecordInArcadeVeryHard] >= 3000);
 		case AppConst.WallPaper.Luminous:	// 光のその先へ
-			return (extraIntData[(int)ExtraDataItem.PlayCountInTotal] >= 300000);
+			return (extraIntData[(int)ExtraDataItem.TotalMileage] >= 300000);
 		default:
 			return false; // 想定外ＩＤに対しては常に解除されていないことにする
 		}
@@ -834,8 +834,8 @@ public class SaveData : MonoBehaviour {
 	/// 最新のプレイ日時と前回のプレイ日時の差を返します
 	/// </summary>
 	public System.TimeSpan TimeSpanOfPlayTime() {
-		System.DateTime nowtime = SecondToDateTime(extraIntData[(int)ExtraDataItem.MostRecentlyPlayTimeAt]);
-		System.DateTime lasttime = SecondToDateTime(extraIntData[(int)ExtraDataItem.LastPlayTimeAt]);
+		System.DateTime nowtime = SecondToDateTime(extraIntData[(int)ExtraDataItem.MostRecentryPlayTime0]);
+		System.DateTime lasttime = SecondToDateTime(extraIntData[(int)ExtraDataItem.MostRecentryPlayTime1]);
 		return nowtime - lasttime;
 	}
 
@@ -857,10 +857,10 @@ public class SaveData : MonoBehaviour {
 
 		// The previous latest time moves to the last-played slot before the current time is
 		// stored, so they must stay in this order.
-		extraIntData[(int)ExtraDataItem.LastPlayTimeAt] = extraIntData[(int)ExtraDataItem.MostRecentlyPlayTimeAt];
-		extraIntData[(int)ExtraDataItem.MostRecentlyPlayTimeAt] = nowInSecond;
+		extraIntData[(int)ExtraDataItem.MostRecentryPlayTime1] = extraIntData[(int)ExtraDataItem.MostRecentryPlayTime0];
+		extraIntData[(int)ExtraDataItem.MostRecentryPlayTime0] = nowInSecond;
 
-		lasttime = SecondToDateTime(extraIntData[(int)ExtraDataItem.LastPlayTimeAt]);
+		lasttime = SecondToDateTime(extraIntData[(int)ExtraDataItem.MostRecentryPlayTime1]);
 
 		// 現在の時間と最後にプレイした日にちが１日以上経過していたとき
 		DebugEx.Log(DebugFlags.Flags.Save, "now date:{0}", now.Date);
@@ -943,7 +943,7 @@ public class SaveData : MonoBehaviour {
 	/// </returns>
 	public bool IsTrialVersion() {
 		// The trial is only active while the flag is on and the InTrialModeAt entry is still zero.
-		return AppConst.trialVersionEnabled && extraIntData[(int)ExtraDataItem.InTrialModeAt] == 0;
+		return AppConst.trialVersionEnabled && extraIntData[(int)ExtraDataItem.FullVersionUnlocked] == 0;
 	}
 
 	/// <summary>
@@ -1129,7 +1129,7 @@ public class SaveData : MonoBehaviour {
 	/// </summary>
 	public void AddGhoulBeats() {
 		// This only clamps the stored total into 0 to 99999; it does not add anything.
-		extraIntData[(int)ExtraDataItem.GhoulBeats] = Mathf.Clamp(extraIntData[(int)ExtraDataItem.GhoulBeats], 0, 99999);
+		extraIntData[(int)ExtraDataItem.TotalGhoulBeats] = Mathf.Clamp(extraIntData[(int)ExtraDataItem.TotalGhoulBeats], 0, 99999);
 	}
 	
 	/// <summary>
@@ -1137,7 +1137,7 @@ public class SaveData : MonoBehaviour {
 	/// </summary>
 	/// <param name="tf">出現</param>
 	public void SetWallPaperObtainedFlag(bool tf) {
-		extraIntData[(int)ExtraDataItem.MoaiFound] = tf ? 1 : 0;
+		extraIntData[(int)ExtraDataItem.IsWallPaperObtained] = tf ? 1 : 0;
 	}
 	
 	/// <summary>
@@ -1145,7 +1145,7 @@ public class SaveData : MonoBehaviour {
 	/// </summary>
 	/// <param name="tf">投稿</param>
 	public void SetSNSPostedFlag(bool tf) {
-		extraIntData[(int)ExtraDataItem.AppealedSocially] = tf ? 1 : 0;
+		extraIntData[(int)ExtraDataItem.IsSNSPosted] = tf ? 1 : 0;
 	}
 
 	#endregion

@@ -21,7 +21,7 @@ public class StageObjRock : MonoBehaviour
 		
 		// Shown on the first rock ever met, which also marks the BreakRock tutorial as passed;
 		// after that roughly 10% of rocks get a comment.
-		_commentInsert = !SaveData.main.CheckAndFlagTutorialPassed((int)TutorialView.MessageEvent.BreakRock) ||
+		_commentInsert = !SaveData.main.CheckAndFlagTutorialPassed((int)TutorialPassedFlag.Rock) ||
 						 Random.Range( 0, 100 ) < 10;
 	}
 	

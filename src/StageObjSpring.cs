@@ -26,7 +26,7 @@ public class StageObjSpring : MonoBehaviour
 		}
 		
 		// 取り敢えず全部ここでチェック
-		_commentInsert = !SaveData.main.CheckAndFlagTutorialPassed( (int)TutorialView.MessageEvent.Spring );
+		_commentInsert = !SaveData.main.CheckAndFlagTutorialPassed( (int)TutorialPassedFlag.Spring );
 	}
 	
 	void Update()

@@ -68,7 +68,7 @@ public class StageObjStyleRing : MonoBehaviour
 		_sprRing.PlayAnim( styleParam );
 		
 		_state = State.steady;
-		_commentInsert = !SaveData.main.CheckAndFlagTutorialPassed( (int)TutorialView.MessageEvent.GetCap );
+		_commentInsert = !SaveData.main.CheckAndFlagTutorialPassed( (int)TutorialPassedFlag.StyleRing );
 	}
 	
 	void Update()

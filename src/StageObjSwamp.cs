@@ -58,7 +58,7 @@ public class StageObjSwamp : MonoBehaviour
 		
 		// The first swamp ever always gets a comment and passes the tutorial; after that about 10%
 		// do.
-		_commentInsert = !SaveData.main.CheckAndFlagTutorialPassed( (int)TutorialView.MessageEvent.Swamp ) ||
+		_commentInsert = !SaveData.main.CheckAndFlagTutorialPassed( (int)TutorialPassedFlag.Swamp ) ||
 						 Random.Range( 0, 100 ) < 10;
 	}
 

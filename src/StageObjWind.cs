@@ -37,7 +37,7 @@ public class StageObjWind : MonoBehaviour
 		_commandType = (CommandType)_stageObject.param[ 0 ];
 		_direction = _stageObject.param[ 1 ];
 		
-		_commentInsert = !SaveData.main.CheckAndFlagTutorialPassed( (int)TutorialView.MessageEvent.Wind ) ||
+		_commentInsert = !SaveData.main.CheckAndFlagTutorialPassed( (int)TutorialPassedFlag.Wind ) ||
 						 Random.Range( 0, 100 ) < 30;
 		
 		Debug.Log( "Start: StageObjWind" );

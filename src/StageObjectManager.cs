@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using System.Collections;
-using Sonic;
 
 /// <summary>
 /// Owns every spawned stage object as a child of this transform and spawns them from the stage

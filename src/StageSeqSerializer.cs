@@ -289,6 +289,21 @@ public partial class StageSeqSerializer
 		xmlWriter.WriteEndElement();
 	}
 	
+	private void WriteObjects(XmlWriter xmlWriter)
+	{
+		xmlWriter.WriteStartElement("objects");
+		foreach ( StageObjectCommand command in _stageSeqData.objectCommandList.Values )
+		{
+			xmlWriter.WriteStartElement("object");
+			xmlWriter.WriteAttributeString("type", ObjectTypeEnumToString((StageObjectType)command.type));
+			xmlWriter.WriteAttributeString("grid", command.grid.ToString());
+			xmlWriter.WriteAttributeString("param0", command.param0.ToString());
+			xmlWriter.WriteAttributeString("param1", command.param1.ToString());
+			xmlWriter.WriteEndElement();
+		}
+		xmlWriter.WriteEndElement();
+	}
+	
 	private string ObjectTypeEnumToString(StageObjectType type)
 	{
 		switch ( type )

@@ -7,7 +7,7 @@ public static class UIControlEx
     /// </summary>
     /// <param name="parent"></param>
     /// <param name="enabled"></param>
-    public static void SetEnableAllChildren(GameObject parent, bool enabled)
+    public static void SetEnableAllChildren(this GameObject parent, bool enabled)
     {
         if (parent == null) {
             return;
