@@ -67,10 +67,10 @@ public class SceneDialogBox : MonoBehaviour
 		_result = Result.None;
 		gameObject.SetActiveForChildren(true);
 		txtMessage.Text = message;
-		btnOk.gameObject.active = (type == DialogType.Ok);
-		btnYes.gameObject.active = (type == DialogType.YesNo);
-		btnNo.gameObject.active = (type == DialogType.YesNo);
-		sprCaution.gameObject.active = caution;
+		btnOk.gameObject.SetActiveRecursively(type == DialogType.Ok);
+		btnYes.gameObject.SetActiveRecursively(type == DialogType.YesNo);
+		btnNo.gameObject.SetActiveRecursively(type == DialogType.YesNo);
+		sprCaution.gameObject.SetActiveRecursively(caution);
 		sprRider.PlayAnim((int)style);
 	}
 

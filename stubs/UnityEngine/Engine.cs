@@ -102,6 +102,12 @@ namespace UnityEngine
 			return _objects.FindAll(go => !go.destroyed);
 		}
 
+		/// <summary>The scene's top objects, kept ones included, in the order they were made.</summary>
+		public static List<GameObject> Roots()
+		{
+			return _objects.FindAll(go => !go.destroyed && go.transform.parent == null);
+		}
+
 		internal static void Register(GameObject go)
 		{
 			if (_prefabMode > 0) { go.isPrefab = true; return; }

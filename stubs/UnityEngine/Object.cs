@@ -126,7 +126,7 @@ namespace UnityEngine
 			return all.Length > 0 ? all[0] : null;
 		}
 		public T[] GetComponentsInChildren<T>() where T : class { return GetComponentsInChildren<T>(false); }
-		/// <summary>This object first, then its descendants depth-first.</summary>
+		/// <summary>This object first, then its descendants depth-first; each object's own flag decides (Unity 3).</summary>
 		public T[] GetComponentsInChildren<T>(bool includeInactive) where T : class
 		{
 			List<T> list = new List<T>();
@@ -135,8 +135,7 @@ namespace UnityEngine
 		}
 		static void Collect<T>(GameObject go, bool includeInactive, List<T> list) where T : class
 		{
-			if (!includeInactive && !go.active) return;
-			list.AddRange(go.GetComponents<T>());
+			if (includeInactive || go.active) list.AddRange(go.GetComponents<T>());
 			foreach (Transform child in go.transform) Collect(child.gameObject, includeInactive, list);
 		}
 
