@@ -2,7 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// The shared message dialog: shows message with an Ok button, or Yes and No buttons, and the
-/// rider in a style; completed turns true once a button is pressed, with its result.
+/// rider in a style; completed turns true once a button is pressed, with its result, and the dialog
+/// hides (several callers never hide it themselves).
 /// </summary>
 public class SceneDialogBox : MonoBehaviour
 {
@@ -84,6 +85,7 @@ public class SceneDialogBox : MonoBehaviour
 		AudioManager.main.PlaySe("se_decision");
 		_result = Result.Ok;
 		_completed = true;
+		Hide();
 	}
 
 	private void BtnCancelDelegate(IUIObject uiobj)
@@ -91,6 +93,7 @@ public class SceneDialogBox : MonoBehaviour
 		AudioManager.main.PlaySe("se_cancel");
 		_result = Result.Cancel;
 		_completed = true;
+		Hide();
 	}
 
 	public bool completed {
