@@ -109,7 +109,7 @@ public class ScriptRunner
 			if (text != null && !text.IsHidden() && !text.IsClipped())
 				sb.AppendLine("text " + path + ": " + text.Text.Replace("\n", "\\n"));
 			else if (mb is AutoSpriteControlBase && !sprite.IsHidden() && !sprite.IsClipped())
-				sb.AppendLine("button " + path + (((AutoSpriteControlBase)mb).AcceptsInput ? "" : " (off)"));
+				sb.AppendLine("button " + path + (((AutoSpriteControlBase)mb).AcceptsInput ? "" : " (off)") + (mb is UIRadioBtn && ((UIRadioBtn)mb).Value ? " (checked)" : ""));
 			else if (sprite != null && !sprite.IsHidden() && !sprite.IsClipped() && sprite.Color.a > 0f)
 				sb.AppendLine("sprite " + path + (sprite is SpriteBase ? " #" + ((SpriteBase)sprite).CurAnimIndex : ""));
 		}
