@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Static router to whichever ISocialPlatform is set. While none is set, every request is ignored
-/// and no finish or fail event is ever raised.
+/// Static router to whichever ISocialPlatform is set; SocialPlatformDefault until SetPlatform.
+/// With null set, every request is ignored and no finish or fail event is ever raised.
 /// </summary>
 public static class SocialManager
 {
@@ -186,6 +186,6 @@ public static class SocialManager
 	//---------------------------
 	// メンバ
 	//---------------------------
-	static ISocialPlatform _platform = null;
+	static ISocialPlatform _platform = new SocialPlatformDefault();
 
 }
