@@ -26,6 +26,7 @@ public class SceneStageDifficulty : MonoBehaviour
         btnBack.SetValueChangedDelegate(BtnDelegate);
         btnNormal.SetValueChangedDelegate(BtnDelegate);
         btnHard.SetValueChangedDelegate(BtnDelegate);
+        _worker.AddWorker(WorkerWaitInput());
     }
 
     private void Update()

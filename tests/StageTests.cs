@@ -1,0 +1,97 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Text;
+using UnityEngine;
+using Xunit;
+
+// Job 12 (the stage test's list), job 15 (stage files), job 16 (the belt tester), and the stage
+// difficulty screen.
+public class StageTests : GameTest
+{
+	static void Run(string commands)
+	{
+		ScriptRunner runner = new ScriptRunner();
+		foreach (string line in commands.Split(';')) runner.Execute(line);
+	}
+
+	[Fact]
+	public void StageTestListsTheShippedStageAndStartsTheChosenOne()
+	{
+		Scenes.Register();
+		Engine.LoadScene("StageTest");
+		Run("wait 2;tap StageItem(Clone);tap btnStart");
+		Assert.Contains("text SceneStageTest/listStageFiles/StageItem(Clone)/label: stage_test1", ScriptRunner.Screen());
+		Assert.Contains("text SceneStageTest/labelStageName: stage_test1", ScriptRunner.Screen());
+		Assert.Equal("stage_test1", SaveData.main.stageName);
+	}
+
+	[Fact]
+	public void StageDifficultyTakesNoChoiceUntilTheButtonsSlideIn()
+	{
+		Scenes.Register();
+		Engine.LoadScene("StageDifficulty");
+		Run("wait 1;tap btnHard");
+		Assert.Contains("no active control btnHard", log);
+		Assert.DoesNotContain("button SceneStageDifficulty/btnBack", ScriptRunner.Screen());
+		Run("wait 10;tap btnHard");
+		Assert.Equal(StageDifficulty.Hard, SaveData.main.stageDifficulty);
+		Assert.Contains(log, line => line.Contains("'StageSelect'"));
+	}
+
+	[Fact]
+	public void StageWrittenIsReadBackTheSame()
+	{
+		StageSeqData stage = new StageSeqData();
+		StageSeqSerializer serializer = new StageSeqSerializer();
+		serializer.stageSeqData = stage;
+		serializer.path = "Stages/stage_test1";
+		Assert.True(serializer.ReadFromResource());
+		stage.worldIndex = 2;
+		stage.timeScale = 1.5f;
+		stage.heightBiasEnabled = true;
+		stage.heightBiasMin = -40;
+		stage.heightBiasMax = 60;
+		serializer.path = Path.Combine(Application.persistentDataPath, "stage.xml");
+		Directory.CreateDirectory(Application.persistentDataPath);
+		serializer.Write();
+
+		StageSeqData read = new StageSeqData();
+		serializer.stageSeqData = read;
+		serializer.Read();
+		Assert.Equal((stage.worldIndex, stage.timeScale, stage.scrollScale, stage.dataLength, stage.gridToGoal),
+			(read.worldIndex, read.timeScale, read.scrollScale, read.dataLength, read.gridToGoal));
+		Assert.Equal((true, -40, 60), (read.heightBiasEnabled, read.heightBiasMin, read.heightBiasMax));
+		Assert.Equal(stage.heightField, read.heightField);
+		Assert.Equal(stage.objectCommandList, read.objectCommandList);
+		Assert.Equal(300, read.gridToGoal);
+	}
+
+	[Fact]
+	public void UnknownObjectTypeReadsAsNone()
+	{
+		StageSeqData stage = new StageSeqData();
+		StageSeqSerializer serializer = new StageSeqSerializer();
+		serializer.stageSeqData = stage;
+		serializer.ReadFromTextAsset(new TextAsset("s", Encoding.UTF8.GetBytes(
+			"<stageseq><header><datalength>2</datalength></header><heightfield>yADIAA==</heightfield>" +
+			"<objects><object type=\"ufo\" grid=\"1\" param0=\"5\" param1=\"0\" /><object type=\"rock\" grid=\"0\" param0=\"5\" param1=\"0\" /></objects></stageseq>")));
+		Assert.Equal((int)StageObjectType.None, stage.objectCommandList[1].type);
+		Assert.Equal((int)StageObjectType.Rock, stage.objectCommandList[0].type);
+		Assert.Equal(new ushort[] { 200, 200 }, new[] { stage.heightField[0], stage.heightField[1] });
+	}
+
+	[Fact]
+	public void BeltTesterPlaysTheTransformThenTheDragonSummonInALoop()
+	{
+		Scenes.Register();
+		Engine.LoadScene("BeltTest");
+		PackedSprite ring = GameObject.Find("sprRing1").GetComponent<PackedSprite>();
+		List<int> shown = new List<int>();
+		for (int i = 0; i < 160; i++) {
+			Engine.RunFrame();
+			int anim = ring.IsHidden() ? -1 : ring.CurAnimIndex;
+			if (anim >= 0 && (shown.Count == 0 || shown[shown.Count - 1] != anim)) shown.Add(anim);
+		}
+		Assert.Equal(new[] { (int)GamePlayer.Style.Flame, (int)GamePlayer.Style.Dragon, (int)GamePlayer.Style.Flame }, shown);
+	}
+}
