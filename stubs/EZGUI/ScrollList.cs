@@ -174,7 +174,8 @@ public class UIScrollList : MonoBehaviour, IUIObject
 			if (destroy) UnityEngine.Object.Destroy(item.gameObject);
 		}
 		items.Clear();
-		_snapped = _selected = _scrollTarget = null;
+		// The snapped item is kept, as a reference to the removed item, until the next snap.
+		_selected = _scrollTarget = null;
 		_scrolling = false;
 		_scrollPos = 0f;
 	}
