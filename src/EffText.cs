@@ -137,7 +137,7 @@ public class EffText : MonoBehaviour
 
         // フェードアウト設定
         FadeSprite.Do(_spr, EZAnimation.ANIM_MODE.By,
-                _colFill, _colTransparent, new EZAnimation.Interpolator(EZAnimation.linear), _fadeTime, _fadeStartTime, null, null);
+                _colFill, _colTransparent, new EZAnimation.Interpolator(EZAnimation.linear), fade, fadeStart, null, null);
 
         // 文字設定
         _spr.PlayAnim(0, id);

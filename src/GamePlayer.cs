@@ -219,6 +219,7 @@ public class GamePlayer : MonoBehaviour {
     _efctSquareBlur.Hide(true);
     GameInputRing.main.RequestStockPreviewRing(_style);
     RequestTransform(_nextStyle);
+    isTransformAnim = false;
   }
 
   private IEnumerator WorkerDragonMove() {

@@ -351,8 +351,8 @@ public class StageSeqDynamic : IStageSequence
 			{
 				StageObjectCommand temp = command;
 				temp.grid = command.grid - srcIndex + dstIndex;
-				if ( temp.type==(int)StageObjectType.Comment || temp.type==(int)StageObjectType.Rock ||
-				     temp.type==(int)StageObjectType.LargeRock || temp.type==(int)StageObjectType.Tutorial )
+				if ( temp.type==(int)StageObjectType.Bomb || temp.type==(int)StageObjectType.StyleRing ||
+				     temp.type==(int)StageObjectType.DragonRing || temp.type==(int)StageObjectType.Swamp )
 				{
 					// These object types carry a height in param0, so it moves with the part bias.
 					temp.param0 += bias;

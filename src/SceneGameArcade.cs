@@ -1,0 +1,149 @@
+using UnityEngine;
+
+/// <summary>
+/// Arcade run: an endless generated course on SaveData.stageDifficulty, a pause menu, and, when the
+/// stage manager completes, the result overlay.
+/// </summary>
+public class SceneGameArcade : MonoBehaviour
+{
+	// #====================================
+	// GUIControl
+	// #------------------------------------
+	[SerializeField]
+	private GameStageManager	_stageManager;
+	[SerializeField]
+	private UIButton			_btnPause;
+	[SerializeField]
+	private SceneGamePause		_scenePause;
+	[SerializeField]
+	private SceneResultArcade	_sceneResultArcade;
+
+	private StateManager		_state = new StateManager();
+
+	// #====================================
+	// main
+	// #------------------------------------
+	private void Start()
+	{
+		_btnPause.SetValueChangedDelegate(BtnPausePushedDelegate);
+
+		// The stage manager waits in its Start for a sequence, then initializes the first run.
+		LoadSequence();
+		_state.ChangeState(StateReady);
+	}
+
+	private void Update()
+	{
+		_state.Execute();
+	}
+
+	// #====================================
+	// State
+	// #------------------------------------
+	private void StateReady()
+	{
+		if (_stageManager.ready)
+		{
+			StartRun();
+		}
+	}
+
+	private void StateMain()
+	{
+		if (_stageManager.completed)
+		{
+			GameStageInput.main.DisableAll();
+			_sceneResultArcade.recordMileage = (int)_stageManager.totalRunGrid;
+			_sceneResultArcade.Show();
+			_state.ChangeState(StateResult);
+		}
+	}
+
+	private void StatePause()
+	{
+		if (!_scenePause.completed)
+		{
+			return;
+		}
+		_scenePause.Hide();
+		switch (_scenePause.result)
+		{
+		case SceneGamePause.Result.Back:
+			_stageManager.pause = false;
+			GameStageInput.main.EnableAll();
+			_state.ChangeState(StateMain);
+			break;
+		case SceneGamePause.Result.Retry:
+			_stageManager.pause = false;
+			RetryRun();
+			break;
+		case SceneGamePause.Result.Stage:
+			Application.LoadLevel("StyleSelect");
+			_state.ClearState();
+			break;
+		}
+	}
+
+	private void StateResult()
+	{
+		if (!_sceneResultArcade.completed)
+		{
+			return;
+		}
+		_sceneResultArcade.Hide();
+		if (_sceneResultArcade.result == SceneResultArcade.Result.Retry)
+		{
+			RetryRun();
+		}
+		else
+		{
+			Application.LoadLevel("StyleSelect");
+			_state.ClearState();
+		}
+	}
+
+	// #====================================
+	// misc
+	// #------------------------------------
+	private void LoadSequence()
+	{
+		_stageManager.LoadDynamicSequence();
+		((StageSeqDynamic)_stageManager.stageSequence).LoadAllParts();
+	}
+
+	private void StartRun()
+	{
+		SaveData.main.ClearStageData();
+		GameCommentView.main.Initialize();
+		GameStageInput.main.Initialize();
+		GameStageInput.main.EnableAll();
+		_stageManager.player.invincible = false;
+		_stageManager.autoScroll = true;
+		_stageManager.runTimeIsEnabled = true;
+		_stageManager.autoTimeAccel = true;
+		AudioManager.main.PlayBgm("bgm_game1");
+		GameCommentView.main.SetCategorizedComment(CommentMaster.Category.ArcadeStart);
+		_state.ChangeState(StateMain);
+	}
+
+	/// <summary>
+	/// A new course from the start: a fresh sequence, and the stage manager initialized on it.
+	/// </summary>
+	private void RetryRun()
+	{
+		LoadSequence();
+		_stageManager.Initialize();
+		StartRun();
+	}
+
+	// #====================================
+	// Event control
+	// #------------------------------------
+	private void BtnPausePushedDelegate(IUIObject uiobj)
+	{
+		_stageManager.pause = true;
+		GameStageInput.main.DisableAll();
+		_scenePause.Show();
+		_state.ChangeState(StatePause);
+	}
+}
