@@ -7,6 +7,7 @@ static class ArcadeScenes
 	{
 		Engine.RegisterScene("StyleSelect", StyleSelect);
 		Engine.RegisterScene("GameArcade", GameArcade);
+		Engine.RegisterScene("TitleInformation", TitleInformation);
 
 		Engine.RegisterPrefab("StageBG/StageBG01", () => Background(null, "StageBG01").gameObject);
 		Engine.RegisterPrefab("StageBG/StageGround01", () => Ground(null, "StageGround01"));
@@ -62,6 +63,14 @@ static class ArcadeScenes
 		Make.Set(scene, "_btnPause", Get<GameStageInput>(run).gameObject.FindChildComponent<UIButton>("btnPause"));
 		Make.Set(scene, "_scenePause", Get<SceneGamePause>(run));
 		Make.Set(scene, "_sceneResultArcade", Get<SceneResultArcade>(run));
+		Make.Set(scene, "_sceneResult", Get<SceneResult>(run));
+	}
+
+	static void TitleInformation()
+	{
+		Scenes.Singletons();
+		SceneTitleInformation scene = Make.Obj("SceneTitleInformation").AddComponent<SceneTitleInformation>();
+		scene.btnNext = Scenes.Button(scene.gameObject, "btnNext");
 	}
 
 	/// <summary>The first T in root's tree, inactive objects included.</summary>
@@ -73,8 +82,9 @@ static class ArcadeScenes
 	/// <summary>
 	/// The objects of a run, all but its scene script, under one root: the stage manager (ground,
 	/// player, stage objects, background), the rival, the belt, the input buttons, the comment, time
-	/// and mileage views, the wind, the effect manager, and the pause menu and result overlay, hidden
-	/// at start. Call after Scenes.Singletons(); get the parts with Get.
+	/// and mileage views, the wind, the effect manager, the pause menu and result overlay, hidden at
+	/// start, and the result screen, inactive until shown. Call after Scenes.Singletons(); get the
+	/// parts with Get.
 	/// </summary>
 	public static GameObject Run()
 	{
@@ -127,6 +137,7 @@ static class ArcadeScenes
 		pause.btnStyle = Scenes.Button(pause.gameObject, "btnStyle");
 
 		ResultArcade(root);
+		Result(root);
 		return root;
 	}
 
@@ -214,6 +225,35 @@ static class ArcadeScenes
 		result.btnScreen = Scenes.Button(go, "btnScreen");
 		result.bannerButton = Scenes.Banner(go);
 		result.sceneSocial = Scenes.Social(go);
+	}
+
+	/// <summary>The result screen: inactive, so that it starts (and shows itself) when it is activated.</summary>
+	static void Result(GameObject parent)
+	{
+		SceneResult result = Make.Add<SceneResult>(parent, "SceneResult");
+		GameObject go = result.gameObject;
+		result.btnBack = Scenes.Button(go, "btnBack");
+		result.btnRetry = Scenes.Button(go, "btnRetry");
+		result.btnScreen = Scenes.Button(go, "btnScreen");
+		result.btnSubmit = Scenes.Button(go, "btnSubmit");
+		result.bannerButton = Scenes.Banner(go);
+		result.objScore = Make.Obj("objScore", go);
+		result.txtMileage = Make.Add<SpriteText>(result.objScore, "txtMileage");
+		result.objBeats = Make.Obj("objBeats", go);
+		result.txtBeats = Make.Add<SpriteText>(result.objBeats, "txtBeats");
+		result.sceneSocial = Scenes.Social(go);
+		result.sprNew = Make.Add<PackedSprite>(go, "sprNew");
+		result.sprNew.Hide(true);
+		Make.Set(result, "_sprRetryEffect", Make.Add<PackedSprite>(go, "sprRetryEffect"));
+		Make.Set(result, "_sprRider", Make.Add<PackedSprite>(go, "sprRider"));
+		Make.Set(result, "_objHeader", Make.Obj("objHeader", go));
+		Make.Set(result, "_objHooter", Make.Obj("objHooter", go));
+		Make.Set(result, "_objCaption", Make.Obj("objCaption", go));
+		Make.Set(result, "_fadeInSprites", new SpriteRoot[] { result.btnBack, result.btnRetry, result.btnSubmit });
+		PackedSprite[] difficulties = new PackedSprite[3];
+		for (int i = 0; i < 3; i++) difficulties[i] = Make.Add<PackedSprite>(go, "sprDifficulty" + i);
+		Make.Set(result, "_sprDiffculty", difficulties);
+		go.SetActiveRecursively(false);
 	}
 
 	/// <summary>A sprite used as a picture index (PlayAnim(0, n)): its animation 0 stays on frame n.</summary>

@@ -526,13 +526,10 @@ public class SaveData : MonoBehaviour {
 		// UTF-16 uses two bytes per character, so a 32-byte field fits 16 characters and the
 		// 80-byte field fits 40.
 		byte[] bytes = System.Text.Encoding.Unicode.GetBytes(str);
-		// A string longer than the field writes nothing, which shifts every later field and breaks
-		// the next load; keep names and IDs within the limit.
-		if (bytes.Length <= length) {
-			byte[] canvas = new byte[length];
-			System.Array.Copy(bytes, canvas, bytes.Length);
-			writer.Write(canvas, 0, length);
-		}
+		// A string longer than the field is cut to it, so every later field stays in place.
+		byte[] canvas = new byte[length];
+		System.Array.Copy(bytes, canvas, Mathf.Min(bytes.Length, length));
+		writer.Write(canvas, 0, length);
 	}
 
 	private string ReadByteString(BinaryReader reader, int length) {
@@ -1128,8 +1125,8 @@ public class SaveData : MonoBehaviour {
 	/// グール兵を倒した累計を上限内に収める
 	/// </summary>
 	public void AddGhoulBeats() {
-		// This only clamps the stored total into 0 to 99999; it does not add anything.
-		extraIntData[(int)ExtraDataItem.TotalGhoulBeats] = Mathf.Clamp(extraIntData[(int)ExtraDataItem.TotalGhoulBeats], 0, 99999);
+		// Adds one beat and keeps the stored total within 0 to 99999.
+		extraIntData[(int)ExtraDataItem.TotalGhoulBeats] = Mathf.Clamp(extraIntData[(int)ExtraDataItem.TotalGhoulBeats] + 1, 0, 99999);
 	}
 	
 	/// <summary>

@@ -2,7 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// Arcade run: an endless generated course on SaveData.stageDifficulty, a pause menu, and, when the
-/// stage manager completes, the result overlay.
+/// stage manager completes, the run recorded and shown on the result overlay, then on the result
+/// screen.
 /// </summary>
 public class SceneGameArcade : MonoBehaviour
 {
@@ -17,6 +18,8 @@ public class SceneGameArcade : MonoBehaviour
 	private SceneGamePause		_scenePause;
 	[SerializeField]
 	private SceneResultArcade	_sceneResultArcade;
+	[SerializeField]
+	private SceneResult			_sceneResult;
 
 	private StateManager		_state = new StateManager();
 
@@ -53,7 +56,7 @@ public class SceneGameArcade : MonoBehaviour
 		if (_stageManager.completed)
 		{
 			GameStageInput.main.DisableAll();
-			_sceneResultArcade.recordMileage = (int)_stageManager.totalRunGrid;
+			RecordRun();
 			_sceneResultArcade.Show();
 			_state.ChangeState(StateResult);
 		}
@@ -97,7 +100,9 @@ public class SceneGameArcade : MonoBehaviour
 		}
 		else
 		{
-			Application.LoadLevel("StyleSelect");
+			// The result screen's own buttons lead on from here.
+			_sceneResult.scoreRank = _sceneResultArcade.scoreRank;
+			_sceneResult.gameObject.SetActiveRecursively(true);
 			_state.ClearState();
 		}
 	}
@@ -124,6 +129,26 @@ public class SceneGameArcade : MonoBehaviour
 		AudioManager.main.PlayBgm("bgm_game1");
 		GameCommentView.main.SetCategorizedComment(CommentMaster.Category.ArcadeStart);
 		_state.ChangeState(StateMain);
+	}
+
+	/// <summary>
+	/// The ranked, dated arcade record, the stage fields the result screen reads, the statistics of
+	/// the difficulty played and the play time; saving is left to the result screens.
+	/// </summary>
+	private void RecordRun()
+	{
+		SaveData	save = SaveData.main;
+		int			mileage = (int)_stageManager.totalRunGrid;
+		int			best = (int)ExtraDataItem.BestRecordInArcadeNormal + (int)save.stageDifficulty;
+
+		save.stageRunLength = mileage;
+		save.stageFinishStyle = _stageManager.player.style;
+		_sceneResultArcade.recordMileage = mileage;
+		_sceneResultArcade.scoreRank = save.TrySetArcadeRecord(mileage);
+		save.AddExtraData(ExtraDataItem.TotalMileage, mileage);
+		save.AddExtraData(ExtraDataItem.PlayCountInArcadeMode, 1);
+		save.extraIntData[best] = Mathf.Max(save.extraIntData[best], mileage);
+		save.UpdateMostRecentryPlayTime();
 	}
 
 	/// <summary>

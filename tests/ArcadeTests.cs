@@ -154,6 +154,7 @@ public class ArcadeTests : GameTest
 		Spawn(stage, StageObjectType.Ghoul, 0, 0);
 		Frames(50);
 		Assert.Equal(beaten ? 1 : 0, SaveData.main.stageBeatGhouls);
+		Assert.Equal(beaten ? 1 : 0, SaveData.main.extraIntData[(int)ExtraDataItem.TotalGhoulBeats]);
 		Assert.Equal(!beaten, stage.player.dead);
 	}
 

@@ -29,6 +29,20 @@ public class SaveDataTests : GameTest
 		Assert.False(string.IsNullOrEmpty(loaded.rankingUid));
 	}
 
+	[Fact]
+	public void ANameLongerThanItsFieldIsCutAndTheFieldsAfterItAreKept()
+	{
+		SaveData save = NewSaveData();
+		save.playerName = "ABCDEFGHIJKLMNOPQRSTUVWXYZ";
+		save.volumeBgm = 3;
+		save.Save();
+		Engine.Reset();
+
+		SaveData loaded = NewSaveData();
+		Assert.Equal("ABCDEFGHIJKLMNOP", loaded.playerName);
+		Assert.Equal(3, loaded.volumeBgm);
+	}
+
 	[Theory]
 	[InlineData(new byte[] { 2, 0, 0, 0, 1, 2, 3 })]
 	[InlineData(new byte[] { 1, 0, 0, 0, 1, 2, 3 })]
