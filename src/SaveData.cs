@@ -1125,8 +1125,8 @@ public class SaveData : MonoBehaviour {
 	/// グール兵を倒した累計を上限内に収める
 	/// </summary>
 	public void AddGhoulBeats() {
-		// This only clamps the stored total into 0 to 99999; it does not add anything.
-		extraIntData[(int)ExtraDataItem.TotalGhoulBeats] = Mathf.Clamp(extraIntData[(int)ExtraDataItem.TotalGhoulBeats], 0, 99999);
+		// Adds one beat and keeps the stored total within 0 to 99999.
+		extraIntData[(int)ExtraDataItem.TotalGhoulBeats] = Mathf.Clamp(extraIntData[(int)ExtraDataItem.TotalGhoulBeats] + 1, 0, 99999);
 	}
 	
 	/// <summary>
