@@ -103,6 +103,7 @@ public class ScriptRunner
 		AudioSource bgm = audio != null ? audio.AudioElements[0].audioSource : null;
 		sb.AppendLine("bgm: " + (bgm != null && bgm.isPlaying ? bgm.clip.name : "-"));
 		foreach (MonoBehaviour mb in All<MonoBehaviour>()) {
+			if (!mb.enabled) continue;
 			string path = Path(mb.gameObject);
 			SpriteText text = mb as SpriteText;
 			SpriteRoot sprite = mb as SpriteRoot;

@@ -268,7 +268,7 @@ public class GameRival : MonoBehaviour {
 	
 	public void Show() {
 		Initialize();
-		gameObject.SetEnableAllChildren(true);
+		GameObjectEx.SetEnableAllChildren(gameObject, true);
 
 		_respown = true;
 		_worker.Clear();
@@ -282,7 +282,7 @@ public class GameRival : MonoBehaviour {
 	
 	public void Hide() {
 		Initialize();
-		gameObject.SetEnableAllChildren(false);
+		GameObjectEx.SetEnableAllChildren(gameObject, false);
 		
 		_worker.Clear();
 	}

@@ -67,6 +67,16 @@ public class ArcadeTests : GameTest
 	}
 
 	[Fact]
+	public void TheRivalStaysHiddenUntilAMarkerCallsItIn()
+	{
+		GameStageManager stage = StartRun();
+		Assert.DoesNotContain("theRival", ScriptRunner.Screen());
+		Spawn(stage, StageObjectType.Rival, 0, 1);
+		Frames(60);
+		Assert.Contains("sprite Run/theRival/actor/form1", ScriptRunner.Screen());
+	}
+
+	[Fact]
 	public void AJumpLeavesTheGroundAndNoMoreThanThreeJumpsAreMadeInTheAir()
 	{
 		GameStageManager stage = StartRun();
