@@ -28,6 +28,25 @@ public class TitleTests : GameTest
 		Assert.Equal(1, reloaded.extraIntData[(int)ExtraDataItem.ApplicationStartCount]);
 	}
 
+	[Theory]
+	[InlineData("btnArcade", false, "StyleSelect")]
+	[InlineData("btnSettings", false, "TitleSettings")]
+	[InlineData("btnHowTo", false, "TitleHowToTrial")]
+	[InlineData("btnHowTo", true, "TitleHowTo")]
+	[InlineData("btnRecord", true, "RecordAchievement")]
+	[InlineData("btnWallpaper", true, "TitlePresent")]
+	public void EachButtonLeadsToItsScene(string button, bool fullVersion, string scene)
+	{
+		Scenes.Register();
+		Engine.LoadScene("Title");
+		SaveData.main.extraIntData[(int)ExtraDataItem.FullVersionUnlocked] = fullVersion ? 1 : 0;
+		SaveData.main.extraIntData[(int)ExtraDataItem.BestRecordInArcadeNormal] = 3000;
+		_runner.Execute("wait 40");
+		_runner.Execute("tap " + button);
+		_runner.Execute("wait 3");
+		Assert.Equal(scene, Application.loadedLevelName);
+	}
+
 	[Fact]
 	public void EscapeAsksToQuitAndYesQuits()
 	{
