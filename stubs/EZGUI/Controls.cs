@@ -62,25 +62,19 @@ public class AutoSpriteControlBase : AutoSpriteBase, IUIObject
 
 	public virtual string Text
 	{
-		get { SpriteText label = Label(); return label != null ? label.Text : text; }
+		get { SpriteText label = SpriteText.LabelOf(this); return label != null ? label.Text : text; }
 		set {
 			text = value ?? "";
-			SpriteText label = Label();
+			SpriteText label = SpriteText.LabelOf(this);
 			if (label != null) label.Text = text;
 		}
-	}
-
-	SpriteText Label()
-	{
-		SpriteText[] texts = GetComponentsInChildren<SpriteText>(true);
-		return texts.Length > 0 ? texts[0] : null;
 	}
 
 	/// <summary>Hides or shows the control together with its label.</summary>
 	public override void Hide(bool tf)
 	{
 		base.Hide(tf);
-		SpriteText label = Label();
+		SpriteText label = SpriteText.LabelOf(this);
 		if (label != null) label.Hide(tf);
 	}
 

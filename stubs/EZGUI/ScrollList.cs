@@ -44,18 +44,12 @@ public class UIListItemContainer : MonoBehaviour, IUIListObject
 
 	public string Text
 	{
-		get { SpriteText label = Label(); return label != null ? label.Text : text; }
+		get { SpriteText label = SpriteText.LabelOf(this); return label != null ? label.Text : text; }
 		set {
 			text = value ?? "";
-			SpriteText label = Label();
+			SpriteText label = SpriteText.LabelOf(this);
 			if (label != null) label.Text = text;
 		}
-	}
-
-	SpriteText Label()
-	{
-		SpriteText[] texts = GetComponentsInChildren<SpriteText>(true);
-		return texts.Length > 0 ? texts[0] : null;
 	}
 }
 

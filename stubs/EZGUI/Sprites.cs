@@ -136,6 +136,13 @@ public class SpriteText : MonoBehaviour
 	[NonSerialized] internal bool clipped;
 
 	public string Text { get { return text; } set { text = value ?? ""; } }
+
+	/// <summary>The label of a control or list item: the first SpriteText on it or under it.</summary>
+	internal static SpriteText LabelOf(Component owner)
+	{
+		SpriteText[] texts = owner.GetComponentsInChildren<SpriteText>(true);
+		return texts.Length > 0 ? texts[0] : null;
+	}
 	public Color Color { get { return color; } set { color = value; } }
 
 	public void Hide(bool tf) { hidden = tf; }
