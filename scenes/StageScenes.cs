@@ -6,6 +6,7 @@ static class StageScenes
 	public static void Register()
 	{
 		Engine.RegisterScene("StageTest", StageTest);
+		Engine.RegisterScene("Stage", Stage);
 		Engine.RegisterScene("StageDifficulty", StageDifficulty);
 		Engine.RegisterScene("BeltTest", BeltTest);
 	}
@@ -23,6 +24,20 @@ static class StageScenes
 			Make.Add<SpriteText>(item.gameObject, "label");
 			return item.gameObject;
 		});
+	}
+
+	/// <summary>The arcade run's objects, the game over screen (hidden until shown) and, last, the scene script.</summary>
+	static void Stage()
+	{
+		Scenes.Singletons();
+		GameObject run = ArcadeScenes.Run();
+		GameObject over = Make.Obj("GameOverScreen");
+		over.AddComponent<GameOverScreen>();
+		Scenes.Button(over, "btnRetry", "Retry");
+		Scenes.Button(over, "btnReturn", "Return");
+		over.SetActiveForChildren(false);
+		SceneStage scene = Make.Obj("SceneStage").AddComponent<SceneStage>();
+		Make.Set(scene, "_stageManager", ArcadeScenes.Get<GameStageManager>(run));
 	}
 
 	static void StageDifficulty()

@@ -118,17 +118,26 @@ public class SceneGameArcade : MonoBehaviour
 
 	private void StartRun()
 	{
+		BeginRun(_stageManager);
+		_stageManager.autoTimeAccel = true;
+		GameCommentView.main.SetCategorizedComment(CommentMaster.Category.ArcadeStart);
+		_state.ChangeState(StateMain);
+	}
+
+	/// <summary>
+	/// Starts a run on a ready stage manager: stage data cleared, comment and input reset and on,
+	/// scrolling, run time and the game BGM on. Shared with SceneStage.
+	/// </summary>
+	public static void BeginRun(GameStageManager stageManager)
+	{
 		SaveData.main.ClearStageData();
 		GameCommentView.main.Initialize();
 		GameStageInput.main.Initialize();
 		GameStageInput.main.EnableAll();
-		_stageManager.player.invincible = false;
-		_stageManager.autoScroll = true;
-		_stageManager.runTimeIsEnabled = true;
-		_stageManager.autoTimeAccel = true;
+		stageManager.player.invincible = false;
+		stageManager.autoScroll = true;
+		stageManager.runTimeIsEnabled = true;
 		AudioManager.main.PlayBgm("bgm_game1");
-		GameCommentView.main.SetCategorizedComment(CommentMaster.Category.ArcadeStart);
-		_state.ChangeState(StateMain);
 	}
 
 	/// <summary>

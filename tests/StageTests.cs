@@ -4,7 +4,7 @@ using System.Text;
 using UnityEngine;
 using Xunit;
 
-// Job 12 (the stage test's list), job 15 (stage files), job 16 (the belt tester), and the stage
+// Job 12 (the stage test and the stage run), job 15 (stage files), job 16 (the belt tester), and the stage
 // difficulty screen.
 public class StageTests : GameTest
 {
@@ -15,14 +15,27 @@ public class StageTests : GameTest
 	}
 
 	[Fact]
-	public void StageTestListsTheShippedStageAndStartsTheChosenOne()
+	public void StageTestListsTheShippedStageAndPlaysTheChosenOneToItsGoal()
 	{
 		Scenes.Register();
 		Engine.LoadScene("StageTest");
-		Run("wait 2;tap StageItem(Clone);tap btnStart");
+		Run("wait 2;tap StageItem(Clone)");
 		Assert.Contains("text SceneStageTest/listStageFiles/StageItem(Clone)/label: stage_test1", ScriptRunner.Screen());
 		Assert.Contains("text SceneStageTest/labelStageName: stage_test1", ScriptRunner.Screen());
+		Run("tap btnStart;wait 3");
 		Assert.Equal("stage_test1", SaveData.main.stageName);
+		GameStageManager stage = GameStageManager.main;
+		Assert.Equal((GameMode.Stage, 300f), (SaveData.main.gameMode, stage.gridToGoal));
+		Run("tap btnRetry");
+		Assert.Contains("no active control btnRetry", log);
+		for (int i = 0; i < 900 && !stage.completed; i++) Engine.RunFrame();
+		Assert.Equal(GameStageManager.Result.StageClear, stage.result);
+		Assert.True(stage.totalRunGrid >= 300f);
+		Run("wait 1;tap btnRetry;wait 1");
+		Assert.False(stage.completed);
+		Assert.True(stage.totalRunGrid < 1f);
+		Run("wait 700;tap btnReturn;wait 1");
+		Assert.Equal("StageTest", Application.loadedLevelName);
 	}
 
 	[Fact]
