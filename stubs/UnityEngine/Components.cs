@@ -8,9 +8,6 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Field)]
 	public sealed class SerializeField : Attribute { }
 
-	[AttributeUsage(AttributeTargets.Field)]
-	public sealed class HideInInspector : Attribute { }
-
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
 	public sealed class RequireComponent : Attribute
 	{
@@ -68,7 +65,6 @@ namespace UnityEngine
 		public Vector2[] uv = new Vector2[0];
 		public int[] triangles = new int[0];
 		public Color[] colors = new Color[0];
-		public void RecalculateBounds() { }
 	}
 
 	public class Material : Object
@@ -98,8 +94,7 @@ namespace UnityEngine
 	public class Camera : Behaviour
 	{
 		public float orthographicSize = 160f;
-		public static Camera main { get { return Object.FindObjectOfType<Camera>(); } }
-		public static Camera mainCamera { get { return main; } }
+		public static Camera mainCamera { get { return Object.FindObjectOfType<Camera>(); } }
 	}
 
 	public class AudioClip : Object { }
@@ -111,12 +106,10 @@ namespace UnityEngine
 		public float volume = 1f;
 		public float pitch = 1f;
 		public bool loop;
-		public bool playOnAwake;
 		[NonSerialized] bool _playing;
 		public bool isPlaying { get { return _playing && clip != null; } }
 		public void Play() { _playing = true; }
 		public void Stop() { _playing = false; }
-		public void Pause() { _playing = false; }
 	}
 
 	public class TextAsset : Object

@@ -15,7 +15,6 @@ namespace UnityEngine
 		[NonSerialized] internal int instanceId = ++_nextId;
 
 		public virtual string name { get { return _name; } set { _name = value; } }
-		public int GetInstanceID() { return instanceId; }
 
 		static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.destroyed; }
 		public static bool operator ==(Object a, Object b)
@@ -87,8 +86,6 @@ namespace UnityEngine
 				else Engine.Deactivate(this);
 			}
 		}
-		public bool activeSelf { get { return _active; } }
-		public void SetActive(bool value) { active = value; }
 
 		public void SetActiveRecursively(bool state)
 		{
@@ -120,11 +117,6 @@ namespace UnityEngine
 				if (!c.destroyed && c is T) list.Add(c as T);
 			return list.ToArray();
 		}
-		public T GetComponentInChildren<T>() where T : class
-		{
-			T[] all = GetComponentsInChildren<T>(false);
-			return all.Length > 0 ? all[0] : null;
-		}
 		public T[] GetComponentsInChildren<T>() where T : class { return GetComponentsInChildren<T>(false); }
 		/// <summary>This object first, then its descendants depth-first; each object's own flag decides (Unity 3).</summary>
 		public T[] GetComponentsInChildren<T>(bool includeInactive) where T : class
@@ -140,8 +132,6 @@ namespace UnityEngine
 		}
 
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
-		public Collider collider { get { return GetComponent<Collider>(); } }
-		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
 		public Camera camera { get { return GetComponent<Camera>(); } }
 
 		public static GameObject Find(string name)
@@ -164,12 +154,9 @@ namespace UnityEngine
 		public T GetComponent<T>() where T : class { return _gameObject.GetComponent<T>(); }
 		public Component GetComponent(Type type) { return _gameObject.GetComponent(type); }
 		public T[] GetComponents<T>() where T : class { return _gameObject.GetComponents<T>(); }
-		public T GetComponentInChildren<T>() where T : class { return _gameObject.GetComponentInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>() where T : class { return _gameObject.GetComponentsInChildren<T>(false); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) where T : class { return _gameObject.GetComponentsInChildren<T>(includeInactive); }
 		public Renderer renderer { get { return _gameObject.renderer; } }
-		public Collider collider { get { return _gameObject.collider; } }
-		public AudioSource audio { get { return _gameObject.audio; } }
 		public Camera camera { get { return _gameObject.camera; } }
 		/// <summary>Calls the named method on every script of this object that has it.</summary>
 		public void SendMessage(string methodName, params object[] value)
@@ -198,77 +185,31 @@ namespace UnityEngine
 		[NonSerialized] internal bool started;
 		[NonSerialized] internal List<Coroutine> coroutines = new List<Coroutine>();
 
-		/// <summary>Runs the first step at once, then one step a frame after Update.</summary>
-		public Coroutine StartCoroutine(IEnumerator routine)
+		/// <summary>Runs the first step at once, then one step a frame after Update (an IEnumerator Start).</summary>
+		internal Coroutine StartCoroutine(IEnumerator routine)
 		{
 			Coroutine co = new Coroutine(routine);
 			coroutines.Add(co);
 			co.Step();
 			return co;
 		}
-		public Coroutine StartCoroutine(string methodName)
-		{
-			return StartCoroutine((IEnumerator)Engine.Call(this, methodName));
-		}
-		public void StopCoroutine(string methodName)
-		{
-			coroutines.RemoveAll(c => c.methodName == methodName);
-		}
-		public void StopAllCoroutines() { coroutines.Clear(); }
-		public void Invoke(string methodName, float time) { StartCoroutine(InvokeLater(methodName, time)); }
-		IEnumerator InvokeLater(string methodName, float time)
-		{
-			yield return new WaitForSeconds(time);
-			Engine.Call(this, methodName);
-		}
-		public static void print(object message) { Debug.Log(message); }
 	}
 
-	public class YieldInstruction { }
-
-	public sealed class WaitForSeconds : YieldInstruction
-	{
-		internal float endTime;
-		public WaitForSeconds(float seconds) { endTime = Time.time + seconds; }
-	}
-
-	public sealed class WaitForEndOfFrame : YieldInstruction { }
-
-	/// <summary>A running coroutine: a stack of enumerators, the innermost stepped first.</summary>
-	public sealed class Coroutine : YieldInstruction
+	/// <summary>A running coroutine: an enumerator stepped once a frame, an inner one yielded run through first.</summary>
+	public sealed class Coroutine
 	{
 		readonly Stack<IEnumerator> _stack = new Stack<IEnumerator>();
-		object _waitingFor;
-		internal string methodName;
-		internal bool finished;
 
-		internal Coroutine(IEnumerator routine)
-		{
-			_stack.Push(routine);
-			methodName = routine.GetType().Name;
-			int lt = methodName.IndexOf('<'), gt = methodName.IndexOf('>');
-			if (lt >= 0 && gt > lt) methodName = methodName.Substring(lt + 1, gt - lt - 1);
-		}
+		internal Coroutine(IEnumerator routine) { _stack.Push(routine); }
 
-		/// <summary>Advances until the next yield that waits; false once finished.</summary>
+		/// <summary>Advances to the next yield; false once finished.</summary>
 		internal bool Step()
 		{
-			while (!finished) {
-				WaitForSeconds wait = _waitingFor as WaitForSeconds;
-				if (wait != null && Time.time < wait.endTime) return true;
-				Coroutine inner = _waitingFor as Coroutine;
-				if (inner != null && !inner.finished) return true;
-				_waitingFor = null;
+			while (_stack.Count > 0) {
 				IEnumerator top = _stack.Peek();
-				if (!top.MoveNext()) {
-					_stack.Pop();
-					if (_stack.Count == 0) finished = true;
-					continue;
-				}
-				object current = top.Current;
-				if (current is IEnumerator) { _stack.Push((IEnumerator)current); continue; }
-				_waitingFor = current;
-				return true;
+				if (!top.MoveNext()) { _stack.Pop(); continue; }
+				if (!(top.Current is IEnumerator)) return true;
+				_stack.Push((IEnumerator)top.Current);
 			}
 			return false;
 		}
@@ -285,8 +226,6 @@ namespace UnityEngine
 		public Vector3 localPosition { get { return _localPosition; } set { _localPosition = value; } }
 		public Quaternion localRotation { get { return _localRotation; } set { _localRotation = value; } }
 		public Vector3 localScale { get { return _localScale; } set { _localScale = value; } }
-		public Vector3 localEulerAngles { get { return _localRotation.eulerAngles; } set { _localRotation = Quaternion.Euler(value); } }
-		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
 
 		public Vector3 position
 		{
@@ -308,7 +247,7 @@ namespace UnityEngine
 			Vector3 local = rotation * Vector3.Scale(lossyScale, p);
 			return position + local;
 		}
-		public Vector3 InverseTransformPoint(Vector3 p)
+		internal Vector3 InverseTransformPoint(Vector3 p)
 		{
 			Vector3 v = Quaternion.Inverse(rotation) * (p - position);
 			Vector3 s = lossyScale;
@@ -339,8 +278,6 @@ namespace UnityEngine
 		}
 
 		public Transform root { get { return _parent == null ? this : _parent.root; } }
-		public int childCount { get { return children.Count; } }
-		public Transform GetChild(int index) { return children[index]; }
 
 		/// <summary>A direct child's name, or a slash path of names; null when absent.</summary>
 		public Transform Find(string path)

@@ -13,8 +13,6 @@ namespace UnityEngine
 		public static float deltaTime { get; private set; }
 		public static float time { get; private set; }
 		public static int frameCount { get; private set; }
-		public static float timeSinceLevelLoad { get { return time; } }
-		public static float realtimeSinceStartup { get { return time; } }
 
 		internal static void Advance()
 		{
@@ -27,9 +25,7 @@ namespace UnityEngine
 
 	public enum KeyCode
 	{
-		None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-		A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-		UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276,
+		Return = 13, Escape = 27, Space = 32, RightArrow = 275, LeftArrow = 276,
 		RightShift = 303, LeftShift = 304, RightControl = 305, LeftControl = 306, RightAlt = 307, LeftAlt = 308,
 	}
 
@@ -38,22 +34,19 @@ namespace UnityEngine
 	{
 		static readonly HashSet<KeyCode> _held = new HashSet<KeyCode>();
 		static readonly HashSet<KeyCode> _down = new HashSet<KeyCode>();
-		static readonly HashSet<KeyCode> _up = new HashSet<KeyCode>();
 
 		public static bool GetKey(KeyCode key) { return _held.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return _down.Contains(key); }
-		public static bool GetKeyUp(KeyCode key) { return _up.Contains(key); }
 
 		public static void Press(KeyCode key) { if (_held.Add(key)) _down.Add(key); }
-		public static void Release(KeyCode key) { if (_held.Remove(key)) _up.Add(key); }
-		internal static void EndFrame() { _down.Clear(); _up.Clear(); }
+		public static void Release(KeyCode key) { _held.Remove(key); }
+		internal static void EndFrame() { _down.Clear(); }
 		internal static void Reset() { _held.Clear(); EndFrame(); }
 	}
 
 	public enum RuntimePlatform
 	{
-		OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8,
-		Android = 11, LinuxPlayer = 13,
+		WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13,
 	}
 
 	public static class Application
@@ -147,7 +140,6 @@ namespace UnityEngine
 		public static void LogWarning(object message) { Engine.output("Warning: " + message); }
 		public static void LogError(object message) { Engine.output("Error: " + message); }
 		public static void LogError(object message, Object context) { LogError(message); }
-		public static void Break() { }
 	}
 
 	public static class Screen
