@@ -37,7 +37,7 @@ static class ArcadeScenes
 	static void StyleSelect()
 	{
 		Scenes.Singletons();
-		SceneStyleSelect scene = Make.Obj("SceneStyleSelect").AddComponent<SceneStyleSelect>();
+		SceneStyleSelect scene = Make.Script<SceneStyleSelect>();
 		GameObject go = scene.gameObject;
 		string[] names = { "Normal", "Hard", "VeryHard" };
 		UIButton[] stages = new UIButton[3], locked = new UIButton[3];
@@ -58,7 +58,7 @@ static class ArcadeScenes
 		Scenes.Singletons();
 		GameObject run = Run();
 		// Made last, so every part of the run has started before the stage manager gets its sequence.
-		SceneGameArcade scene = Make.Obj("SceneGameArcade").AddComponent<SceneGameArcade>();
+		SceneGameArcade scene = Make.Script<SceneGameArcade>();
 		Make.Set(scene, "_stageManager", Get<GameStageManager>(run));
 		Make.Set(scene, "_btnPause", Get<GameStageInput>(run).gameObject.FindChildComponent<UIButton>("btnPause"));
 		Make.Set(scene, "_scenePause", Get<SceneGamePause>(run));
@@ -69,7 +69,7 @@ static class ArcadeScenes
 	static void TitleInformation()
 	{
 		Scenes.Singletons();
-		SceneTitleInformation scene = Make.Obj("SceneTitleInformation").AddComponent<SceneTitleInformation>();
+		SceneTitleInformation scene = Make.Script<SceneTitleInformation>();
 		scene.btnNext = Scenes.Button(scene.gameObject, "btnNext");
 	}
 

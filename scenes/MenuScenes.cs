@@ -16,7 +16,7 @@ static class MenuScenes
 	static void HowTo(int firstText, int pages, bool next)
 	{
 		Scenes.Singletons();
-		SceneTitleHowTo scene = Make.Obj("SceneTitleHowTo").AddComponent<SceneTitleHowTo>();
+		SceneTitleHowTo scene = Make.Script<SceneTitleHowTo>();
 		GameObject go = scene.gameObject;
 		scene.listMain = Make.Add<UIScrollList>(go, "listMain");
 		scene.listMain.itemSpacing = 960f;
@@ -34,7 +34,7 @@ static class MenuScenes
 	static void Settings()
 	{
 		Scenes.Singletons();
-		SceneSettings scene = Make.Obj("SceneSettings").AddComponent<SceneSettings>();
+		SceneSettings scene = Make.Script<SceneSettings>();
 		GameObject go = scene.gameObject;
 		scene.btnBack = Scenes.Button(go, "btnBack");
 		scene.btnInitialize = Scenes.Button(go, "btnInitialize");
@@ -54,7 +54,7 @@ static class MenuScenes
 	static void Present()
 	{
 		Scenes.Singletons();
-		SceneTitlePresent scene = Make.Obj("SceneTitlePresent").AddComponent<SceneTitlePresent>();
+		SceneTitlePresent scene = Make.Script<SceneTitlePresent>();
 		GameObject go = scene.gameObject;
 		scene.btnBack = Scenes.Button(go, "btnBack");
 		// One button a wallpaper, in AppConst.WallPaper order.

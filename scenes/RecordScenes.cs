@@ -15,7 +15,7 @@ static class RecordScenes
 	static void RecordTop()
 	{
 		Scenes.Singletons();
-		SceneRecordTop scene = Make.Obj("SceneRecordTop").AddComponent<SceneRecordTop>();
+		SceneRecordTop scene = Make.Script<SceneRecordTop>();
 		GameObject go = scene.gameObject;
 		scene.btnBack = Scenes.Button(go, "btnBack");
 		scene.btnArcade = Scenes.Button(go, "btnArcade");
@@ -27,7 +27,7 @@ static class RecordScenes
 	static void RecordArcade()
 	{
 		Scenes.Singletons();
-		SceneRecordArcade scene = Make.Obj("SceneRecordArcade").AddComponent<SceneRecordArcade>();
+		SceneRecordArcade scene = Make.Script<SceneRecordArcade>();
 		GameObject go = scene.gameObject;
 		Make.Set(scene, "btnBack", Scenes.Button(go, "btnBack"));
 		Make.Set(scene, "btnDiffChange", Scenes.Button(go, "btnDiffChange"));
@@ -61,7 +61,7 @@ static class RecordScenes
 	static void RecordRider()
 	{
 		Scenes.Singletons();
-		SceneRecordRider scene = Make.Obj("SceneRecordRider").AddComponent<SceneRecordRider>();
+		SceneRecordRider scene = Make.Script<SceneRecordRider>();
 		GameObject go = scene.gameObject;
 		scene.btnBack = Scenes.Button(go, "btnBack");
 		scene.btnScrollPrev = Scenes.Button(go, "btnScrollPrev");
@@ -81,7 +81,7 @@ static class RecordScenes
 	static void RecordAchievement()
 	{
 		Scenes.Singletons();
-		SceneRecordAchievement scene = Make.Obj("SceneRecordAchievement").AddComponent<SceneRecordAchievement>();
+		SceneRecordAchievement scene = Make.Script<SceneRecordAchievement>();
 		GameObject go = scene.gameObject;
 		scene.btnBack = Scenes.Button(go, "btnBack");
 		CtrlAchievements ctrl = Make.Add<CtrlAchievements>(go, "CtrlAchievements");
@@ -105,7 +105,7 @@ static class RecordScenes
 	static void RecordGameCenter()
 	{
 		Scenes.Singletons();
-		SceneRecordGameCenter scene = Make.Obj("SceneRecordGameCenter").AddComponent<SceneRecordGameCenter>();
+		SceneRecordGameCenter scene = Make.Script<SceneRecordGameCenter>();
 		GameObject go = scene.gameObject;
 		scene.btnBack = Scenes.Button(go, "btnBack");
 		scene.btnAchievement = Scenes.Button(go, "btnAchievement");

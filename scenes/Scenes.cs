@@ -22,14 +22,14 @@ public static class Scenes
 	{
 		if (_singletonPrefabs == null) {
 			_singletonPrefabs = new GameObject[] {
-				Engine.CreatePrefab(() => Make.Obj("SaveData").AddComponent<SaveData>().gameObject),
+				Engine.CreatePrefab(() => Make.Script<SaveData>().gameObject),
 				Engine.CreatePrefab(AudioManagerPrefab),
 				Engine.CreatePrefab(ScreenFaderPrefab),
 				Engine.CreatePrefab(DialogBoxPrefab),
-				Engine.CreatePrefab(() => Make.Obj("GameCenterClient").AddComponent<GameCenterClient>().gameObject),
+				Engine.CreatePrefab(() => Make.Script<GameCenterClient>().gameObject),
 			};
 		}
-		SingletonManager manager = Make.Obj("SingletonManager").AddComponent<SingletonManager>();
+		SingletonManager manager = Make.Script<SingletonManager>();
 		manager.prefabs = _singletonPrefabs;
 		return manager;
 	}

@@ -14,7 +14,7 @@ static class StageScenes
 	static void StageTest()
 	{
 		Scenes.Singletons();
-		SceneStageTest scene = Make.Obj("SceneStageTest").AddComponent<SceneStageTest>();
+		SceneStageTest scene = Make.Script<SceneStageTest>();
 		GameObject go = scene.gameObject;
 		Make.Add<UIScrollList>(go, "listStageFiles").orientation = UIScrollList.ORIENTATION.VERTICAL;
 		Make.Add<SpriteText>(go, "labelStageName");
@@ -36,14 +36,14 @@ static class StageScenes
 		Scenes.Button(over, "btnRetry", "Retry");
 		Scenes.Button(over, "btnReturn", "Return");
 		over.SetActiveForChildren(false);
-		SceneStage scene = Make.Obj("SceneStage").AddComponent<SceneStage>();
+		SceneStage scene = Make.Script<SceneStage>();
 		Make.Set(scene, "_stageManager", ArcadeScenes.Get<GameStageManager>(run));
 	}
 
 	static void StageDifficulty()
 	{
 		Scenes.Singletons();
-		SceneStageDifficulty scene = Make.Obj("SceneStageDifficulty").AddComponent<SceneStageDifficulty>();
+		SceneStageDifficulty scene = Make.Script<SceneStageDifficulty>();
 		GameObject go = scene.gameObject;
 		scene.btnNormal = Scenes.Button(go, "btnNormal", "Normal");
 		scene.btnHard = Scenes.Button(go, "btnHard", "Hard");
@@ -53,7 +53,7 @@ static class StageScenes
 	static void BeltTest()
 	{
 		Scenes.Singletons();
-		TesterCtrlFourzeBelt tester = Make.Obj("TesterCtrlFourzeBelt").AddComponent<TesterCtrlFourzeBelt>();
+		TesterCtrlFourzeBelt tester = Make.Script<TesterCtrlFourzeBelt>();
 		tester.manual = false;
 		Belt(tester.gameObject);
 	}

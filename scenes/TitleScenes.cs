@@ -12,7 +12,7 @@ static class TitleScenes
 	static void TitleLogo()
 	{
 		Scenes.Singletons();
-		SceneTitleLogo scene = Make.Obj("SceneTitleLogo").AddComponent<SceneTitleLogo>();
+		SceneTitleLogo scene = Make.Script<SceneTitleLogo>();
 		scene.logo1 = Make.Add<PackedSprite>(scene.gameObject, "logo1").gameObject;
 		scene.logo2 = Make.Add<PackedSprite>(scene.gameObject, "logo2").gameObject;
 	}
@@ -20,7 +20,7 @@ static class TitleScenes
 	static void Title()
 	{
 		Scenes.Singletons();
-		SceneTitle scene = Make.Obj("SceneTitle").AddComponent<SceneTitle>();
+		SceneTitle scene = Make.Script<SceneTitle>();
 		GameObject go = scene.gameObject;
 		scene.btnArcade = Scenes.Button(go, "btnArcade");
 		scene.btnRecord = Scenes.Button(go, "btnRecord");
