@@ -175,6 +175,8 @@ static class ArcadeScenes
 		Make.Set(player, "_efctStyleSquare", squares);
 		foreach (string name in new string[] { "_efctDamage", "_efctGameOver", "_efctJump", "_efctDash", "_efctFlash", "_efctSquare", "_efctSquareBlur" })
 			Make.Set(player, name, Make.Add<PackedSprite>(go, name.Substring(1)));
+		foreach (string name in new string[] { "efctDamage", "efctGameOver", "efctFlash", "efctTransform0", "efctTransform1", "efctTransform2", "efctTransform3" })
+			go.transform.Find(name).GetComponent<PackedSprite>().Hide(true);
 	}
 
 	static void Belt(GameObject parent)

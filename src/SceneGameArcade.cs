@@ -56,6 +56,7 @@ public class SceneGameArcade : MonoBehaviour
 		if (_stageManager.completed)
 		{
 			GameStageInput.main.DisableAll();
+			GameRival.main.Hide();
 			RecordRun();
 			_sceneResultArcade.Show();
 			_state.ChangeState(StateResult);

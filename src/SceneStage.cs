@@ -46,6 +46,7 @@ public class SceneStage : MonoBehaviour
 		if (_stageManager.completed)
 		{
 			GameStageInput.main.DisableAll();
+			GameRival.main.Hide();
 			GameOverScreen.main.Show();
 			_state.ChangeState(StateGameOver);
 		}

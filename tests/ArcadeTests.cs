@@ -67,13 +67,21 @@ public class ArcadeTests : GameTest
 	}
 
 	[Fact]
-	public void TheRivalStaysHiddenUntilAMarkerCallsItIn()
+	public void TheRivalStaysHiddenUntilAMarkerCallsItInAndIsGoneOnceItHasEndedTheRun()
 	{
 		GameStageManager stage = StartRun();
 		Assert.DoesNotContain("theRival", ScriptRunner.Screen());
 		Spawn(stage, StageObjectType.Rival, 0, 1);
-		Frames(60);
+		Frames(10);
 		Assert.Contains("sprite Run/theRival/actor/form1", ScriptRunner.Screen());
+
+		for (int i = 0; i < 300 && !stage.completed; i++) Engine.RunFrame();
+		Assert.True(stage.player.dead);
+		log.Clear();
+		Frames(60);
+		Assert.DoesNotContain("theRival", ScriptRunner.Screen());
+		Assert.DoesNotContain("bgm: bgm_game2", ScriptRunner.Screen());
+		Assert.DoesNotContain(log, line => line.StartsWith("active form"));
 	}
 
 	[Fact]
