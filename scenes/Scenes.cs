@@ -50,7 +50,9 @@ public static class Scenes
 	static GameObject ScreenFaderPrefab()
 	{
 		GameObject go = Make.Obj("ScreenFader");
-		go.AddComponent<ScreenFader>().fadeSprite = Make.Add<PackedSprite>(go, "sprFade");
+		ScreenFader fader = go.AddComponent<ScreenFader>();
+		fader.fadeSprite = Make.Add<PackedSprite>(go, "sprFade");
+		fader.startsWithEndColor = true;
 		return go;
 	}
 

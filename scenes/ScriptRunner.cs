@@ -39,11 +39,11 @@ public class ScriptRunner
 		for (int i = 0; i < count && !Engine.quitRequested; i++) Engine.RunFrame();
 	}
 
-	/// <summary>The active control that takes input whose name, or path end, is name.</summary>
+	/// <summary>The active control that takes input whose name, text shown, or path end, is name.</summary>
 	static T Find<T>(string name) where T : AutoSpriteControlBase
 	{
 		foreach (T control in All<T>())
-			if (control.AcceptsInput && (control.name == name || Path(control.gameObject).EndsWith("/" + name)))
+			if (control.AcceptsInput && (control.name == name || control.Text == name || Path(control.gameObject).EndsWith("/" + name)))
 				return control;
 		Engine.output("no active control " + name);
 		return null;
