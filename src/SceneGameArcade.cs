@@ -55,8 +55,7 @@ public class SceneGameArcade : MonoBehaviour
 	{
 		if (_stageManager.completed)
 		{
-			GameStageInput.main.DisableAll();
-			GameRival.main.Hide();
+			EndRun();
 			RecordRun();
 			_sceneResultArcade.Show();
 			_state.ChangeState(StateResult);
@@ -139,6 +138,16 @@ public class SceneGameArcade : MonoBehaviour
 		stageManager.autoScroll = true;
 		stageManager.runTimeIsEnabled = true;
 		AudioManager.main.PlayBgm("bgm_game1");
+	}
+
+	/// <summary>
+	/// Ends a completed run: input off, and the rival hidden so that it no longer respawns over what
+	/// follows. Shared with SceneStage.
+	/// </summary>
+	public static void EndRun()
+	{
+		GameStageInput.main.DisableAll();
+		GameRival.main.Hide();
 	}
 
 	/// <summary>

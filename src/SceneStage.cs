@@ -45,8 +45,7 @@ public class SceneStage : MonoBehaviour
 	{
 		if (_stageManager.completed)
 		{
-			GameStageInput.main.DisableAll();
-			GameRival.main.Hide();
+			SceneGameArcade.EndRun();
 			GameOverScreen.main.Show();
 			_state.ChangeState(StateGameOver);
 		}
