@@ -25,6 +25,6 @@ public static class EZAnimEx
 		
 		obj.active = true;
 		obj.transform.localPosition += comeFrom;
-		return AnimatePosition.Do (obj, ANIM_MODE.FromTo, -comeFrom, interp, duration, delay, null, del);
+		return AnimatePosition.Do (obj, ANIM_MODE.By, -comeFrom, interp, duration, delay, null, del);
 	}
 }

@@ -134,7 +134,7 @@ public class EffGlitter : MonoBehaviour
         // フェードインの場合
         else {
             // フェードアウト
-            FadeSprite.Do(_sprite, EZAnimation.ANIM_MODE.By,
+            FadeSprite.Do(_sprite, EZAnimation.ANIM_MODE.FromTo,
                         _endColor, _startColor, new EZAnimation.Interpolator(EZAnimation.linear), _fadeOutDuration, 0.0f, null, new EZAnimation.CompletionDelegate(CompletionDelegate) );
 
             // Set after starting the fade-out so that the next completion callback takes the

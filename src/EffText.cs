@@ -136,7 +136,7 @@ public class EffText : MonoBehaviour
 
 
         // フェードアウト設定
-        FadeSprite.Do(_spr, EZAnimation.ANIM_MODE.By,
+        FadeSprite.Do(_spr, EZAnimation.ANIM_MODE.FromTo,
                 _colFill, _colTransparent, new EZAnimation.Interpolator(EZAnimation.linear), fade, fadeStart, null, null);
 
         // 文字設定

@@ -31,7 +31,7 @@ public class GamePlayerAnimation : MonoBehaviour {
     SpriteRoot srt = this.GetComponent<SpriteRoot>();
     // Fades from dark red back to mid grey over one second; the completion callback clears the
     // handle and busy flag.
-    _animation = FadeSprite.Do(srt, EZAnimation.ANIM_MODE.To, new Color(0.5f, 0f, 0f, 1f), new Color(0.5f, 0.5f, 0.5f, 1f), EZAnimation.linear, 1f, 0.0f, null, RequestDamagedCompleted);
+    _animation = FadeSprite.Do(srt, EZAnimation.ANIM_MODE.FromTo, new Color(0.5f, 0f, 0f, 1f), new Color(0.5f, 0.5f, 0.5f, 1f), EZAnimation.linear, 1f, 0.0f, null, RequestDamagedCompleted);
     _isBusy = true;
   }
 

@@ -312,7 +312,7 @@ public class GameStageManager : MonoBehaviour {
 		} else {
 			FadeSprite.Do(
 				_stageMask,
-				EZAnimation.ANIM_MODE.By,
+				EZAnimation.ANIM_MODE.FromTo,
 				_maskEndColor,
 				_maskStartColor,
 				EZAnimation.linear,
@@ -323,7 +323,7 @@ public class GameStageManager : MonoBehaviour {
 				);
 			FadeSprite.Do(
 				_sprWarp[0],
-				EZAnimation.ANIM_MODE.By,
+				EZAnimation.ANIM_MODE.FromTo,
 				_maskEndColor,
 				_maskStartColor,
 				EZAnimation.linear,
@@ -334,7 +334,7 @@ public class GameStageManager : MonoBehaviour {
 				);
 			FadeSprite.Do(
 				_sprWarp[1],
-				EZAnimation.ANIM_MODE.By,
+				EZAnimation.ANIM_MODE.FromTo,
 				_maskEndColor,
 				_maskStartColor,
 				EZAnimation.linear,

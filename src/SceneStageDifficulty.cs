@@ -49,9 +49,9 @@ public class SceneStageDifficulty : MonoBehaviour
         // Buttons are moved off screen first and then animated back by the opposite offset, so
         // both end at their placed positions.
         btnNormal.transform.Translate( 960f, 0f, 0f);
-        AnimatePosition.Do(btnNormal.gameObject, EZAnimation.ANIM_MODE.FromTo, new Vector3(-960f, 0, 0), EZAnimation.linear, 0.3f, 0.0f, null, null);
+        AnimatePosition.Do(btnNormal.gameObject, EZAnimation.ANIM_MODE.By, new Vector3(-960f, 0, 0), EZAnimation.linear, 0.3f, 0.0f, null, null);
         btnHard.transform.Translate(-960f, 0f, 0f);
-        AnimatePosition.Do(btnHard.gameObject, EZAnimation.ANIM_MODE.FromTo, new Vector3(960f, 0, 0), EZAnimation.linear, 0.3f, 0.0f, null, null);
+        AnimatePosition.Do(btnHard.gameObject, EZAnimation.ANIM_MODE.By, new Vector3(960f, 0, 0), EZAnimation.linear, 0.3f, 0.0f, null, null);
 
         yield return Worker.WaitForSeconds(0.3f);
 
