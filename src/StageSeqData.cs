@@ -39,7 +39,17 @@ public class StageSeqData
 		_heightField = new ushort[bufferLength];
 		Array.Copy(other.heightField, _heightField, bufferLength);
 		_objectCommandList = new SortedList<int, StageObjectCommand>(other._objectCommandList);
-		_objectCommandList.Capacity = objectCount;
+		_objectCommandList.Capacity = Math.Max(objectCount, _objectCommandList.Count);
+		_worldIndex = other._worldIndex;
+		_timeScale = other._timeScale;
+		_scrollScale = other._scrollScale;
+		_dataLength = other._dataLength;
+		_gridToGoal = other._gridToGoal;
+		heightBiasEnabled = other.heightBiasEnabled;
+		heightBiasMin = other.heightBiasMin;
+		heightBiasMax = other.heightBiasMax;
+		repeatMin = other.repeatMin;
+		repeatMax = other.repeatMax;
 	}
 	
 	// create from partial data

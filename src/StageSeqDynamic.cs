@@ -67,6 +67,9 @@ public class StageSeqDynamic : IStageSequence
 		_partLevel = 0;
 		_nextRivalGrid = rivalStep;
         _nextRingGrid = ringStep;
+        _nextRingBorder = ringStep;
+        _nextDragonGrid = dragonStep;
+        _nextDragonBorder = dragonStep;
 		_currentRivalState = false;
 		_currentRivalId = 0;
 		// The opening ring part is only inserted on Normal difficulty.
@@ -129,11 +132,12 @@ public class StageSeqDynamic : IStageSequence
 			sbp[i] = 0;
 		}
 
-		// Overwriting from _gridEndIndex zeroes the buffer slots that wrap round to the discarded
-		// grids before the end is moved back to beginGrid.
-		OverWrite(_gridEndIndex, sbp, 0, length, 0);
+		// Zeroes the buffer slots of the discarded grids before the end is moved back to beginGrid,
+		// where the next slope starts from the height kept there.
+		OverWrite(beginGrid, sbp, 0, length, 0);
 
 		_gridEndIndex = beginGrid;
+		_partEndHeight = (ushort)GetHeight(beginGrid - 1);
 
 		_objectCommandList.Clear();
 

@@ -41,7 +41,7 @@ public partial class StageSeqSerializer
 	{
 		using ( StringReader reader = new StringReader(asset.text) )
 		{
-			using ( XmlReader xmlReader = XmlReader.Create(reader) )
+			using ( XmlReader xmlReader = XmlReader.Create(reader, _readerSettings) )
 			{
 				Read(xmlReader);
 			}
@@ -53,7 +53,7 @@ public partial class StageSeqSerializer
 	{
 		using ( FileStream stream = new FileStream(path, FileMode.Open) )
 		{
-			using ( XmlReader xmlReader = XmlReader.Create(stream) )
+			using ( XmlReader xmlReader = XmlReader.Create(stream, _readerSettings) )
 			{
 				Read(xmlReader);
 			}
@@ -261,10 +261,9 @@ public partial class StageSeqSerializer
 		xmlWriter.WriteAttributeString("world", _stageSeqData.worldIndex.ToString());
 		xmlWriter.WriteEndElement();
 		
-		// The floats are written with the current culture's number format, and read back with
-		// XmlReader's invariant parsing.
-		xmlWriter.WriteElementString("timescale", _stageSeqData.timeScale.ToString());
-		xmlWriter.WriteElementString("scrollscale", _stageSeqData.scrollScale.ToString());
+		// The floats are written in the invariant format that XmlReader parses them back with.
+		xmlWriter.WriteElementString("timescale", _stageSeqData.timeScale.ToString(System.Globalization.CultureInfo.InvariantCulture));
+		xmlWriter.WriteElementString("scrollscale", _stageSeqData.scrollScale.ToString(System.Globalization.CultureInfo.InvariantCulture));
 		xmlWriter.WriteElementString("datalength", _stageSeqData.dataLength.ToString());
 		
 		if ( _stageSeqData.heightBiasEnabled )

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Text;
 using UnityEngine;
@@ -66,7 +67,10 @@ public class StageTests : GameTest
 		stage.heightBiasMax = 60;
 		serializer.path = Path.Combine(Application.persistentDataPath, "stage.xml");
 		Directory.CreateDirectory(Application.persistentDataPath);
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
 		serializer.Write();
+		CultureInfo.CurrentCulture = culture;
 
 		StageSeqData read = new StageSeqData();
 		serializer.stageSeqData = read;
@@ -77,6 +81,13 @@ public class StageTests : GameTest
 		Assert.Equal(stage.heightField, read.heightField);
 		Assert.Equal(stage.objectCommandList, read.objectCommandList);
 		Assert.Equal(300, read.gridToGoal);
+
+		for (int grid = 1000; read.objectCommandList.Count <= StageSeqData.objectCount; grid++)
+			read.objectCommandList.Add(grid, new StageObjectCommand((int)StageObjectType.Rock, grid, 0, 0));
+		StageSeqData copy = new StageSeqData(read);
+		Assert.Equal((read.worldIndex, read.timeScale, read.dataLength, read.gridToGoal, read.heightBiasMax),
+			(copy.worldIndex, copy.timeScale, copy.dataLength, copy.gridToGoal, copy.heightBiasMax));
+		Assert.Equal(read.objectCommandList, copy.objectCommandList);
 	}
 
 	[Fact]
