@@ -85,6 +85,7 @@ public class AudioController : MonoBehaviour
 		else
 		{
 			_audioSource.volume = volume;
+			_endVolume = volume;
 		}
 	}
 	

@@ -126,7 +126,7 @@ public class GameGround : MonoBehaviour
 
     public void Initialize ()
 	{
-		_stageManager = GameStageManager.main;
+		if (_stageManager == null) _stageManager = GameStageManager.main;
 		_stageSequence = _stageManager.stageSequence;
 		currentGlobalPart = 0;
 

@@ -86,7 +86,7 @@ public static class GameObjectEx
 	
 	public static void SetVisibleRecursively(GameObject root, bool state)
 	{
-		root.renderer.enabled = state;
+		if (root.renderer != null) root.renderer.enabled = state;
 		foreach(Transform child in root.transform) {
 			SetVisibleRecursively(child.gameObject, state);
 		}

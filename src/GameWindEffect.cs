@@ -77,7 +77,7 @@ public class GameWindEffect : MonoBehaviour {
 	
 	IEnumerator WorkerStop() {
 		_audio.Stop();
-		_state.WaitForSeconds(1f);
+		yield return Worker.WaitForSeconds(1f);
 		yield return null;
 		
 		gameObject.SetActiveRecursively(false);

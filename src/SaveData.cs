@@ -863,8 +863,8 @@ public class SaveData : MonoBehaviour {
 		DebugEx.Log(DebugFlags.Flags.Save, "now date:{0}", now.Date);
 		DebugEx.Log(DebugFlags.Flags.Save, "last date:{0}", lasttime.Date);
 		
-		// A day change counts a morning or night play by the current hour only; a gap of exactly
-		// one whole day also counts a daily visit.
+		// A day change counts a morning or night play by the current hour only; a play on the
+		// next calendar day also counts a daily visit.
 		if (now.Date != lasttime.Date) {
 			if (DateTimeIsMorning(now)) {
 				AddExtraData(ExtraDataItem.PlayCountInMorning, 1);
@@ -873,7 +873,7 @@ public class SaveData : MonoBehaviour {
 			}
 			
 			// A Day Visit
-			if((now - lasttime).Days == 1) {
+			if((now.Date - lasttime.Date).Days == 1) {
 				AddExtraData(ExtraDataItem.PlayCountInDaily, 1);
 			}
 			

@@ -73,6 +73,8 @@ public class SceneStyleSelect : MonoBehaviour
 		// The saved world index is kept between 1 and the number of selectable difficulties, so it
 		// must run after SetupStageList has set that count.
 		SaveData.main.stageWorldIndex = Mathf.Clamp(SaveData.main.stageWorldIndex, 1, _selectableDifficultyCount);
+		_worldIndex = SaveData.main.stageWorldIndex;
+		_areaIndex = 1;
 		//-------------------------
 		// trial check
 		//-------------------------

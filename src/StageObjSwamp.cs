@@ -116,6 +116,12 @@ public class StageObjSwamp : MonoBehaviour
 		}
 	}
 	
+	void OnDestroy()
+	{
+		// The mesh made in SetupMesh belongs to this swamp alone.
+		Destroy( GetComponent<MeshFilter>().sharedMesh );
+	}
+	
 	private void SetupMesh()
 	{
 		// テクスチャから解像度を取得

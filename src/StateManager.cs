@@ -32,7 +32,8 @@ public class StateManager {
             } else {
                 return;
             }
-        } else if (_pred != null) {
+        }
+        if (_pred != null) {
             if (_pred() == false) {
                 return;
             }

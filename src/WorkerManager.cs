@@ -16,9 +16,11 @@ public class WorkerManager
     /// </summary>
     public void Update()
     {
-        // Walking backward lets a finished worker be removed without skipping the one after it.
+        // Walking backward lets a finished worker be removed without skipping the one after it;
+        // indices a worker's SetWorker or Clear has emptied are passed over.
         for (int i = _workers.Count - 1; i >= 0; --i)
         {
+            if (i >= _workers.Count) continue;
             var worker = _workers[i];
             if (worker.Update() == false)
             {
@@ -55,9 +57,8 @@ public class WorkerManager
         _workers.Add(worker);
         if (immediate)
         {
-            // Runs the first step now; because the worker calls MoveNext again on its first
-            // Update, that first step is never seen by Update.
-            func.MoveNext();
+            // Runs the first step now, a nested coroutine it yields included.
+            worker.Update();
         }
         return worker;
     }

@@ -47,6 +47,7 @@ public class ArcadeTests : GameTest
 		_runner.Execute("tap btnHard");
 		Assert.Equal("GameArcade", Application.loadedLevelName);
 		Assert.Equal(StageDifficulty.Hard, SaveData.main.stageDifficulty);
+		Assert.Equal((1, 1), (SaveData.main.stageWorldIndex, SaveData.main.stageAreaIndex));
 	}
 
 	[Fact]
@@ -141,6 +142,34 @@ public class ArcadeTests : GameTest
 		Assert.Equal(236, command.param0);
 		Assert.True(sequence.TryGetCommand(102, ref command));
 		Assert.Equal(9101, command.param0);
+	}
+
+	[Fact]
+	public void APartPushedAfterTheCourseIsCutJoinsItAtTheHeightItWasCutAt()
+	{
+		new GameObject("SaveData").AddComponent<SaveData>();
+		StageSeqDynamic sequence = new StageSeqDynamic();
+		sequence.LoadAllParts();
+		sequence.PushNextPart("part_step1");
+		sequence.GetHeight(60);
+		sequence.ClearStackToEnd(30);
+		sequence.PushNextPart("part_landing1");
+		Assert.Equal(sequence.GetHeight(29), sequence.GetHeight(30));
+	}
+
+	[Fact]
+	public void AWorkerThatClearsItsManagerLeavesTheOthersUnrun()
+	{
+		WorkerManager manager = new WorkerManager();
+		int ran = 0;
+		System.Collections.IEnumerator Counting() { while (true) { ran++; yield return null; } }
+		System.Collections.IEnumerator Clearing() { manager.Clear(); yield return null; }
+		manager.AddWorker(Counting());
+		manager.AddWorker(Counting());
+		manager.AddWorker(Clearing());
+		manager.Update();
+		Assert.Equal(0, ran);
+		Assert.True(manager.isEmpty);
 	}
 
 	[Theory]

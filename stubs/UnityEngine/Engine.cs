@@ -221,7 +221,8 @@ namespace UnityEngine
 					if (o.destroyed) continue;
 					GameObject go = o as GameObject;
 					if (go != null) { Kill(go); continue; }
-					Component c = (Component)o;
+					Component c = o as Component;
+					if (c == null) { o.destroyed = true; continue; }
 					if (c.awoken) Call(c, "OnDestroy");
 					c.destroyed = true;
 					c.gameObject.components.Remove(c);
