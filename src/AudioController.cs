@@ -31,8 +31,8 @@ public class AudioController : MonoBehaviour
 			// t is clamped to 0..1, so a volume set partway through ends exactly on _endVolume and
 			// the t == 1 check can pass.
 			float t = Mathf.Clamp01(_elapsedTime / _fadeTime);
-			float s = Mathf.Lerp(_startVolume, _endVolume, t);
-			_audioSource.volume = s;
+			float volume = Mathf.Lerp(_startVolume, _endVolume, t);
+			_audioSource.volume = volume;
 			
 			// フェード完了
 			if ( t == 1.0f )
@@ -40,7 +40,7 @@ public class AudioController : MonoBehaviour
 				_fadeRunning = false;
 				// Only fade-outs begun by Stop halt the source; a fade-in that ends at 0 keeps
 				// playing.
-				if ( s == 0 && _stopWhenVolumeZero )
+				if ( volume == 0 && _stopWhenVolumeZero )
 				{
 					_audioSource.Stop();
 					_stopWhenVolumeZero = false;

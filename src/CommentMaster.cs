@@ -114,12 +114,12 @@ public class CommentMaster {
 						byte priority = buffer.ReadByte();	// priority
 						byte color = buffer.ReadByte();	// color
 						byte face = buffer.ReadByte();	// face
-						string Text = buffer.ReadString();	// text
+						string text = buffer.ReadString();	// text
 
 						// Adds through _instance rather than this, so Load only fills the table of
 						// the shared instance.
 						_instance._comments.Add( id, new CommentEntry(
-							id, chainId, category, priority, color, face, Text
+							id, chainId, category, priority, color, face, text
 						));
 
 						// Category 0 entries are left out of random picks and can only be reached
@@ -154,8 +154,6 @@ public class CommentMaster {
 	}
 
 	int _GetCategorizedComment( Category category ) {
-		int	commentId = 0;
-
 		List<int> categoryArray = null;
 		if( !_categories.TryGetValue( (int)category, out categoryArray ) ) {
 			return 0;
@@ -172,8 +170,8 @@ public class CommentMaster {
 				break;
 			case Category.GameJump:
 			case Category.GameMultiJump:
-				float greetRand = Random.Range( 0F, 1F );
-				if( greetRand > 0.20F ) {
+				float jumpRand = Random.Range( 0F, 1F );
+				if( jumpRand > 0.20F ) {
 					return 0;
 				}
 				break;
@@ -189,17 +187,16 @@ public class CommentMaster {
 
 		// Every id in the category has an equal chance.
 		int index = Random.Range( 0, categoryArray.Count );
-		commentId = categoryArray[index];
-		return commentId;
+		return categoryArray[index];
 	}
 
 	public static CommentEntry GetComment( int id ) {
 		if( _instance == null ) {
 			return null;
 		}
-		CommentEntry Text = null;
-		if( _instance._comments.TryGetValue( id, out Text ) ) {
-			return Text;
+		CommentEntry entry = null;
+		if( _instance._comments.TryGetValue( id, out entry ) ) {
+			return entry;
 		}
 		return null;
 	}
@@ -212,9 +209,9 @@ public class CommentMaster {
 		if( _instance == null ) {
 			return null;
 		}
-		CommentEntry Text = null;
-		if( _instance._comments.TryGetValue( id, out Text ) ) {
-			return Text.text;
+		CommentEntry entry = null;
+		if( _instance._comments.TryGetValue( id, out entry ) ) {
+			return entry.text;
 		}
 		return string.Empty;
 	}

@@ -74,7 +74,7 @@ public class CtrlArcadeRecordBoard : MonoBehaviour {
 		_targetRecordDate = saveData.getArcadeRecordDateRef( StageDifficulty.Normal );
 
 		// 常に前後数件を表示しておく
-		int targetCount = highlightRank <= 20 ? 20 : 21;
+		int targetCount = highlightRank <= AppConst.arcadeRankCount ? AppConst.arcadeRankCount : AppConst.arcadeRankCount + 1;
 
 		listRecord.ClearList( true );
 		// Clipping stays off while items are created and is restored before PositionItems, so all
@@ -113,7 +113,7 @@ public class CtrlArcadeRecordBoard : MonoBehaviour {
 		int dateSecond;
 		// Rows 0-19 read the saved arrays, which must hold at least 20 entries. Row 20 reads the
 		// extra fields instead.
-		if( rank < 20 ) {
+		if( rank < AppConst.arcadeRankCount ) {
 			record = _targetRecord[rank];
 			dateSecond = _targetRecordDate[rank];
 		} else {
@@ -142,7 +142,7 @@ public class CtrlArcadeRecordBoard : MonoBehaviour {
 		listRecord.clipContents = false;
 
 		// 常に前後数件を表示しておく
-		int targetCount = highlightRank <= 20 ? 20 : 21;
+		int targetCount = highlightRank <= AppConst.arcadeRankCount ? AppConst.arcadeRankCount : AppConst.arcadeRankCount + 1;
 
 		listRecord.ClearList( true );
 		for( int i = 0; i < targetCount; i++ ) {

@@ -25,7 +25,7 @@ public class CtrlBanner : MonoBehaviour {
     private void BtnBannerPushedDelegate(IUIObject uiobj)
     {
         // Reports the click before opening the link.
-        AdStoreConnect.GetInstance().SendEvent(SaveData.main.GetAdStoreAccessCode(), "BannerClicked", null);
+        AdStoreConnect.GetInstance().SendEvent(SaveData.main.GetAdStoreAccessCode(), AppConst.adstoreEventBannerClicked, null);
         Application.OpenURL("http://banner.promo-site.example/");
     }
 

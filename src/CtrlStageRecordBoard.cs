@@ -12,18 +12,18 @@ public class CtrlStageRecordBoard : MonoBehaviour {
 
 	#region Variables
 
-	SpriteText[] _txtRecord = new SpriteText[4];
-	SpriteText[] _txtDate = new SpriteText[4];
+	SpriteText[] _txtRecord = new SpriteText[AppConst.areaCountInWorld];
+	SpriteText[] _txtDate = new SpriteText[AppConst.areaCountInWorld];
 
-	float[] _recordTimes = new float[4];
-	int[] _updateDate = new int[4];
+	float[] _recordTimes = new float[AppConst.areaCountInWorld];
+	int[] _updateDate = new int[AppConst.areaCountInWorld];
 
 	#endregion
 
 	#region Messages
 
 	void Start() {
-		for( int i = 0; i < 4; i++ ) {
+		for( int i = 0; i < AppConst.areaCountInWorld; i++ ) {
 			// Child objects are numbered 1-4, while the arrays are indexed 0-3.
 			_txtRecord[i] = base.gameObject.FindChildComponent<SpriteText>( string.Format( "theScoreInfo{0}/txtRecordNum", i+1 ) );
 			_txtDate[i] = base.gameObject.FindChildComponent<SpriteText>( string.Format( "theScoreInfo{0}/txtDate", i+1 ) );
@@ -37,7 +37,7 @@ public class CtrlStageRecordBoard : MonoBehaviour {
 	public void SetRecordFromSaveData( StageDifficulty difficulty, int worldIndex ) {
 		int[] records = ( difficulty == StageDifficulty.Normal ) ? SaveData.main.stageRecordNormal : SaveData.main.stageRecordHard;
 		int[] dates = ( difficulty == StageDifficulty.Normal ) ? SaveData.main.stageRecordDateNormal : SaveData.main.stageRecordDateHard;
-		for( int i = 0; i < 4; i++ ) {
+		for( int i = 0; i < AppConst.areaCountInWorld; i++ ) {
 			// Saved times are in hundredths of a second. 12345 becomes 123.45 s and is shown as
 			// 02:03:45.
 			_recordTimes[i] = records[ SaveData.main.GetGlobalAreaIndex( worldIndex, i+1 ) ] / 100F;
@@ -47,7 +47,7 @@ public class CtrlStageRecordBoard : MonoBehaviour {
 	}
 
 	void UpdateRecord() {
-		for( int i = 0; i < 4; i++ ) {
+		for( int i = 0; i < AppConst.areaCountInWorld; i++ ) {
 			TimeSpan ts = TimeSpan.FromSeconds( _recordTimes[i] );
 			DateTime date = SaveData.SecondToDateTime( _updateDate[i] );
 			_txtRecord[i].Text = string.Format(

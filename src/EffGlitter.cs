@@ -109,7 +109,7 @@ public class EffGlitter : MonoBehaviour
 
         // anim
         FadeSprite.Do(_sprite, EZAnimation.ANIM_MODE.By,
-                    _startColor, _endColor, new EZAnimation.Interpolator(EZAnimation.linear), _fadeInDuration, 0.0f, null, new EZAnimation.CompletionDelegate(CompletionDelegate) );
+                    _startColor, _endColor, new EZAnimation.Interpolator(EZAnimation.linear), _fadeInDuration, 0.0f, null, new EZAnimation.CompletionDelegate(OnFadeComplete) );
     }
 
 
@@ -117,7 +117,7 @@ public class EffGlitter : MonoBehaviour
     /// アニメ終了直後処理
     /// </summary>
     /// <param name="anim"></param>
-    private void CompletionDelegate(EZAnimation anim)
+    private void OnFadeComplete(EZAnimation anim)
     {
         // すでに破棄されている場合
         // オーブジェクトがすでに破棄されているかチェック
@@ -135,7 +135,7 @@ public class EffGlitter : MonoBehaviour
         else {
             // フェードアウト
             FadeSprite.Do(_sprite, EZAnimation.ANIM_MODE.FromTo,
-                        _endColor, _startColor, new EZAnimation.Interpolator(EZAnimation.linear), _fadeOutDuration, 0.0f, null, new EZAnimation.CompletionDelegate(CompletionDelegate) );
+                        _endColor, _startColor, new EZAnimation.Interpolator(EZAnimation.linear), _fadeOutDuration, 0.0f, null, new EZAnimation.CompletionDelegate(OnFadeComplete) );
 
             // Set after starting the fade-out so that the next completion callback takes the
             // inactivate branch.

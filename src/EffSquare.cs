@@ -55,8 +55,6 @@ public class EffSquare : MonoBehaviour
         _sprite.PlayAnim(0);
         // 色セット
         _sprite.SetColor(_startColor);
-        // ローカルポジション取得
-        Vector3 pos = _sprite.transform.localPosition;
         
         // [1]幅が詰まってから
         AnimatePosition.Do( _sprite.gameObject, EZAnimation.ANIM_MODE.By, new Vector3(16.0f, 0.0f, 0.0f), new Vector3(64.0f, 0.0f, 0.0f),
@@ -73,8 +71,6 @@ public class EffSquare : MonoBehaviour
     private void onMaximize(EZAnimation anim)
     {
         // 2に入る直前（ガムが１としか見えていなく、中心点へ移動中）
-        Vector3 pos;
-        pos = _sprite.transform.localPosition;
 
         // 幅を削りながら中心点へ移動
 
@@ -97,7 +93,6 @@ public class EffSquare : MonoBehaviour
         // カメラは1が見えなくなって使わなくなった時点なので、ここで自分の位置の初期化設定を行い始める
 
         //[3]を再生する前に、こちらも準備していく
-        Vector3 pos = _sprite.transform.localPosition;
 
         // [3]見えないところで準備行う
         AnimatePosition.Do( _sprite.gameObject, EZAnimation.ANIM_MODE.By, new Vector3(0.0f, 0.0f, 0.0f), new Vector3(-64.0f, 0.0f, 0.0f),

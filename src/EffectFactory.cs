@@ -65,34 +65,34 @@ public class EffectFactory
     public EffSquare CreateSquare(GamePlayer.Style style)
     {
         // プレハブのロード
-        string pngName = "effSquare";
+        string prefabName = "effSquare";
         GameObject target;
         switch (style) {
             case GamePlayer.Style.Flame:
-                pngName += "1_Flame";
+                prefabName += "1_Flame";
                 target = _prefabSquareFlame;
                 break;
             case GamePlayer.Style.Water:
-                pngName += "2_Water";
+                prefabName += "2_Water";
                 target = _prefabSquareWater;
                 break;
             case GamePlayer.Style.Hurricane:
-                pngName += "3_Hurricane";
+                prefabName += "3_Hurricane";
                 target = _prefabSquareHurricane;
                 break;
             case GamePlayer.Style.Land:
-                pngName += "4_Land";
+                prefabName += "4_Land";
                 target = _prefabSquareLand;
                 break;
             // Any other style falls back to the Flame prefab.
             default:
-                pngName += "1_Flame";
+                prefabName += "1_Flame";
                 target = _prefabSquareFlame;
                 break;
         }
 
         // プレハブが存在しなかった場合
-        if( LoadPrefab(ref target, pngName ) == false ){
+        if( LoadPrefab(ref target, prefabName ) == false ){
             return null;
         }
 

@@ -189,7 +189,7 @@ public class GameGround : MonoBehaviour
 		int ind = _currentLocalPart * _gridCountInPart;
 
         // global grid number
-        int grid0 = (_currentGlobalPart + 3) * _gridCountInPart;
+        int grid0 = (_currentGlobalPart + _partCountInScreen) * _gridCountInPart;
 
 		for ( int j = 0; j < _gridCountInPart; ++j ) {
 			_heightField [ind + j] = _stageSequence.GetHeight ( grid0 + j );
@@ -303,9 +303,9 @@ public class GameGround : MonoBehaviour
 		Color[] color = new Color[colorCount];
 		int[] triangles = new int[triangleCount];
 
-        float faceTexelU0 = _faceTextureOffset.y * _unitTexel.y;
-        float faceTexelU1 = (_faceTextureOffset.y + _faceTextureSize.y) * _unitTexel.y;
-        float faceTexelV0 = _faceTextureOffset.x * _unitTexel.x;
+        float faceTexelV0 = _faceTextureOffset.y * _unitTexel.y;
+        float faceTexelV1 = (_faceTextureOffset.y + _faceTextureSize.y) * _unitTexel.y;
+        float faceTexelUBase = _faceTextureOffset.x * _unitTexel.x;
         float faceTexelDelta = _widthInGrid * _unitTexel.x;
         float faceTexelSizeU = _faceTextureSize.x * _unitTexel.x;
 
@@ -315,7 +315,7 @@ public class GameGround : MonoBehaviour
 			int jk = j * 12;
             float faceTexU0;
             MathEx.DivRem (faceTexelDelta * j, faceTexelSizeU, out faceTexU0);
-            faceTexU0 = faceTexelV0 + faceTexU0;
+            faceTexU0 = faceTexelUBase + faceTexU0;
 
 			// default not rendered
 			MeshEx.SetVertexRect ( verticies, ji,
@@ -337,8 +337,8 @@ public class GameGround : MonoBehaviour
 				);
 
 			MeshEx.SetUVRect ( uvs, ji + 4,
-                faceTexU0, faceTexelU0,
-                faceTexU0 + faceTexelDelta, faceTexelU1
+                faceTexU0, faceTexelV0,
+                faceTexU0 + faceTexelDelta, faceTexelV1
 				);
 
 			MeshEx.SetTriangleRect ( triangles, jk + 6, ji + 4 );
@@ -357,26 +357,24 @@ public class GameGround : MonoBehaviour
 
 	private void SetupGroundParts ()
 	{
-		Transform trasnform = this.transform;
+		Transform parentTransform = this.transform;
 
 		Texture texture = _material.mainTexture;
         // The material's main texture is required; texel sizes come from its dimensions.
         _unitTexel.x = 1f / texture.width;
         _unitTexel.y = 1f / texture.height;
 
-        GameObject prefab;
         GameObject part;
 
 		for ( int i = 0; i < _partCountInScreen; ++i ) {
 
-			prefab = Object.Instantiate ( groundPartPrefab ) as GameObject;
-            prefab.renderer.sharedMaterial = _material;
-            prefab.name = "aGroundPart";
-			prefab.transform.parent = trasnform;
-			_groundParts [i] = prefab;
-			_groundTransforms [i] = prefab.transform;
+			part = Object.Instantiate ( groundPartPrefab ) as GameObject;
+            part.renderer.sharedMaterial = _material;
+            part.name = "aGroundPart";
+			part.transform.parent = parentTransform;
+			_groundParts [i] = part;
+			_groundTransforms [i] = part.transform;
 
-			part = prefab;
 			part.transform.localPosition = new Vector3 ( _widthInPart * i, 0f );
 
 			InitGroundPartMesh ( part );
@@ -424,8 +422,8 @@ public class GameGround : MonoBehaviour
 
         // Assigns the mesh to the prefab asset itself before any parts are instantiated from it in
         // SetupGroundParts.
-        MeshFilter m = groundPartPrefab.GetComponent<MeshFilter>();
-        m.mesh = mesh;
+        MeshFilter meshFilter = groundPartPrefab.GetComponent<MeshFilter>();
+        meshFilter.mesh = mesh;
     }
 
 	public int GetGridFromWorldPosition ( float x )
