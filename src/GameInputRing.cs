@@ -172,14 +172,14 @@ public class GameInputRing : MonoBehaviour
 		GamePlayer.Style style = GamePlayer.Style.Flame;
 		// Pool size is Max, or Max-1 when the current style is excluded; e.g. Max 4 gives 3
 		// candidates.
-		int[] rand = new int[(int)GamePlayer.Style.Max - (different ? 1 : 0)];
+		int[] candidates = new int[(int)GamePlayer.Style.Max - (different ? 1 : 0)];
 		int count = 0;
 		for (int i=0; i<(int)GamePlayer.Style.Max; ++i) {
 			// differentフラグ指定があり、差し替え後のスタイルが同じなら抜かす
 			if (different && (int)GamePlayer.main.style == i) { continue; }
-			rand[count++] = i;
+			candidates[count++] = i;
 		}
-		style = GamePlayer.StyleIntToEnum(rand[Random.Range(0, rand.Length)]);
+		style = GamePlayer.StyleIntToEnum(candidates[Random.Range(0, candidates.Length)]);
 
 		RequestPushStock(style);
 	}
@@ -243,13 +243,13 @@ public class GameInputRing : MonoBehaviour
 		
 		// スイッチが未押下の場合
 		if (!save.CheckAndFlagTutorialPassed((int)TutorialPassedFlag.Flame + style)) {
-			GameCommentView.main.SetCategorizedComment((CommentMaster.Category)(CommentMaster.Category.TutoFlame + style));
+			GameCommentView.main.SetCategorizedComment(CommentMaster.Category.TutoFlame + style);
 			return ;
 		}
 		
 		//それ以外はランダム誘導
-		if (save.stageDifficulty == 0 && Random.Range(0,100) < 70) {
-			GameCommentView.main.SetCategorizedComment((CommentMaster.Category)(CommentMaster.Category.ExplainFlame + style));
+		if (save.stageDifficulty == StageDifficulty.Normal && Random.Range(0,100) < 70) {
+			GameCommentView.main.SetCategorizedComment(CommentMaster.Category.ExplainFlame + style);
 			return ;
 		}
 		

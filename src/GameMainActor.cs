@@ -107,7 +107,7 @@ public class GameMainActor : MonoBehaviour
 			float slopeHeight = currentHeight - _position.y;
 			// Grid steps crossed since last frame times 16 units per step; the divisor is floored
 			// at 0.1 to avoid dividing by zero when no step was crossed.
-			float gridProgress = (float)GetGridProgress() * 16f;
+			float gridProgress = GetGridProgress() * 16f;
 			// E.g. a 16-unit rise over one step (16) gives gradient 1.0, which is not steeper than
 			// _upSlopeGrad 1.0, so it is climbed.
 			float slopeGrad = slopeHeight / (gridProgress < 0.1f?0.1f:gridProgress); // 現在の段と次の段の傾き

@@ -101,8 +101,8 @@ public static class GameObjectEx
 	
 	public static void SetEnableAll(GameObject obj, bool state)
 	{
-		Component[] componets = obj.GetComponents<Component>();
-		foreach(Component com in componets) {
+		Component[] components = obj.GetComponents<Component>();
+		foreach(Component com in components) {
 			// Behaviour and Renderer carry separate enabled flags; other components are left
 			// untouched.
 			Behaviour b = com as Behaviour;

@@ -418,11 +418,11 @@ public class GamePlayer : MonoBehaviour {
   /////////////////////////////////////////////////////////////////////////////
   //    シューティングパート関連
   public Style[] GetAvailableStyles() {
-    int stc = GameInputRing.main.stocks;
-    var styles = new Style[stc + 1];
+    int stockCount = GameInputRing.main.stocks;
+    var styles = new Style[stockCount + 1];
     Style[] available = GameInputRing.main.styles;
     styles[0] = _style;
-    for (int i = 0; i < stc; ++i) {
+    for (int i = 0; i < stockCount; ++i) {
       styles[i + 1] = available[i];
     }
     return styles;
@@ -483,7 +483,7 @@ public class GamePlayer : MonoBehaviour {
       }
     } else {
       int style = GameInputRing.main.RequestPopStock();
-      if (style != -1) {
+      if (style != GameInputRing.POP_NULL_RETURN) {
         SaveData.main.stageDamageCount++;
         if (SaveData.main.stagePerfectLength == 0) {
           SaveData.main.stagePerfectLength = (int)_stageManager.totalRunGrid;
@@ -522,7 +522,7 @@ public class GamePlayer : MonoBehaviour {
       _actor.jumpCount = 0;
     } else {
       int style = GameInputRing.main.RequestPopStock();
-      if (style != -1) {
+      if (style != GameInputRing.POP_NULL_RETURN) {
         _invincible = true;
         _actor.positionX = 480f;
         _actor.positionY = 400f;
@@ -580,7 +580,7 @@ public class GamePlayer : MonoBehaviour {
   public void RequestTransformEffect(Style style) {
     GameCommentView.main.SetCategorizedComment(CommentMaster.Category.GameTransform);
     _nextStyle = style;
-    for (int i =0; i < 4; ++i) {
+    for (int i =0; i < (int)Style.Count; ++i) {
       _objTransformStyle[i].active = (int)_nextStyle == i;
     }
     _efctTransformStyle = _objTransformStyle[(int)_nextStyle].GetComponent<PackedSprite>();
@@ -628,7 +628,7 @@ public class GamePlayer : MonoBehaviour {
     // template.
     _style = style;
     DebugEx.Log(DebugEx.MsgType.IndentSpaceOne, "{0}", "Style change to " + style);
-    for (int i = 0; i < 4; ++i) {
+    for (int i = 0; i < (int)Style.Count; ++i) {
       _objRider[i].active = (int)_style == i;
     }
     _sprite = _objRider[(int)_style].GetComponent<PackedSprite>();

@@ -13,7 +13,7 @@ public class GameRival : MonoBehaviour {
 	private GamePlayer _player;
 	private GameObject _currentRival;
 	WorkerManager _worker = new WorkerManager();
-	bool _respown = true;
+	bool _respawn = true;
 	[SerializeField] GameMainActor _actor; //@readOnly
 	[SerializeField] GameObject[] _forms; //@readOnly
 	public float respawnTime = 1f;
@@ -59,8 +59,8 @@ public class GameRival : MonoBehaviour {
 		_hintHeadGrid = 0;
 		// Parks the rival left of the view and high up (y 960). Spawning then drops it onto the
 		// ground height.
-		_actor.positionX = (float)-24;
-		_actor.positionY = (float)(240 * 4);
+		_actor.positionX = -24;
+		_actor.positionY = 240 * 4;
 		_actor.transform.localPosition = _actor.position;
 	}
 	
@@ -98,9 +98,9 @@ public class GameRival : MonoBehaviour {
 			break;
 		}
 		
-		// The rival comment always shows until tutorial flag 10 is set; after that it shows on
+		// The rival comment always shows until the Rival tutorial flag is set; after that it shows on
 		// about 30% of spawns.
-		if (!SaveData.main.CheckAndFlagTutorialPassed(10) || Random.Range(0, 100) < 30) {
+		if (!SaveData.main.CheckAndFlagTutorialPassed((int)TutorialPassedFlag.Rival) || Random.Range(0, 100) < 30) {
 			GameCommentView.main.SetCategorizedComment(CommentMaster.Category.GameRival);
 		}
 		
@@ -172,9 +172,9 @@ public class GameRival : MonoBehaviour {
 				_actor.positionZ = 0;
 				_currentRival.transform.localRotation = Quaternion.identity;
 				
-				// After RequestExit the worker ends here and stays empty. RequestExitAndRespown
+				// After RequestExit the worker ends here and stays empty. RequestExitAndRespawn
 				// then goes through Show.
-				if (_respown) {
+				if (_respawn) {
 					yield return Worker.WaitForSeconds(1f);
 					_worker.SetWorker(WorkerSpawning());
 				}
@@ -212,9 +212,9 @@ public class GameRival : MonoBehaviour {
 			_hintHeight[i] = 0;
 			
 			int maxHeight = (int)stageSeq.GetHeight(i);
-			int h = maxHeight - (int)stageSeq.GetHeight(i - 1);
+			int rise = maxHeight - (int)stageSeq.GetHeight(i - 1);
 			// Only gaps and rises of at least upSlopeHeight get a hint. Gentler slopes are walked.
-			if (maxHeight != 0 && h < _actor.upSlopeHeight) continue;
+			if (maxHeight != 0 && rise < _actor.upSlopeHeight) continue;
 
 			// Ramps back from the ledge, 8 lower per grid, and stops where a hint is already as
 			// high. A 64 ledge gives 64, 56, 48 and so on.
@@ -245,7 +245,7 @@ public class GameRival : MonoBehaviour {
 	
 	public void RequestExit() {
 		_actor.dead = true;
-		_respown = false;
+		_respawn = false;
 	}
 	
 	// 死亡するためのメソッド
@@ -253,7 +253,7 @@ public class GameRival : MonoBehaviour {
 		_actor.dead = true;
 	}
 	
-	public void RequestExitAndRespown(int nextRivalId) {
+	public void RequestExitAndRespawn(int nextRivalId) {
 		// 前回とは違うライバルを呼び出すため値を保存しておく
 		_nextRivalId = nextRivalId;
 		
@@ -270,7 +270,7 @@ public class GameRival : MonoBehaviour {
 		Initialize();
 		GameObjectEx.SetEnableAllChildren(gameObject, true);
 
-		_respown = true;
+		_respawn = true;
 		_worker.Clear();
 		_worker.SetWorker(WorkerSpawning());
 	}

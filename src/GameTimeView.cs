@@ -6,7 +6,7 @@ using System;
 /// </summary>
 [RequireComponent(typeof(SpriteText))]
 public class GameTimeView : MonoBehaviour {
-	private const float _updateFreq = 0.07f; //@readOnly
+	private const float _updateInterval = 0.07f; //@readOnly
 	private SpriteText _spriteText;
 	private GameStageManager _stageManager;
 	private float _nextUpdateTime;
@@ -25,7 +25,7 @@ public class GameTimeView : MonoBehaviour {
 	void Update () {
 		// Redraws at most every 0.07 s.
 		if (Time.time >= _nextUpdateTime) {
-			_nextUpdateTime = Time.time + _updateFreq;
+			_nextUpdateTime = Time.time + _updateInterval;
 			
 			_currentRunTime = _stageManager.totalRunTime;
 			_timeSpan = TimeSpan.FromSeconds(_currentRunTime);

@@ -43,15 +43,15 @@ public static class MathEx
 
     /// <summary>
     /// a を b で除算し、除算結果を返す
-    /// 小数点の余剰部をresultに出力
+    /// 小数点の余剰部をremainderに出力
     /// </summary>
-    public static int DivRem(float a, float b, out float result)
+    public static int DivRem(float a, float b, out float remainder)
     {
         float div = a / b;
         // Flooring makes negative quotients round toward minus infinity, e.g. a -5, b 2 returns -3
         // with remainder 1.
         int intDiv = Mathf.FloorToInt(div);
-        result = b * (div - intDiv);
+        remainder = b * (div - intDiv);
         return intDiv;
     }
 

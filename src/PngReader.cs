@@ -30,18 +30,18 @@ struct BitString
 {
 	public int len
 	{
-		get{ return _lenVal; }
-		set{ _lenVal = value; }
+		get{ return _len; }
+		set{ _len = value; }
 	}
 	
 	public int val
 	{
-		get{ return _valVal; }
-		set{ _valVal = value; }
+		get{ return _val; }
+		set{ _val = value; }
 	}
 	
-	int _lenVal;
-	int _valVal;
+	int _len;
+	int _val;
 }
 
 class BitmapData {

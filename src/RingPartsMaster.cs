@@ -186,16 +186,16 @@ public class RingPartsMaster {
 		
 		// This relies on the dictionary enumerating in insertion order, matching the order the
 		// totals were summed in.
-		foreach (KeyValuePair<int, int> ie in dictionary) {
-			weightSum += ie.Value;
+		foreach (KeyValuePair<int, int> entry in dictionary) {
+			weightSum += entry.Value;
 			if (index < weightSum) {
 				// An excluded part is passed over but its weight stays in the running sum, so the
 				// roll falls through to the next part; if nothing later qualifies the result is
 				// -1.
-				if (IsTypeContain(ie.Key, ignoreTypes)) {
+				if (IsTypeContain(entry.Key, ignoreTypes)) {
 					continue;
 				}
-				return ie.Key;
+				return entry.Key;
 			}
 		}
 		
@@ -215,10 +215,10 @@ public class RingPartsMaster {
 		
 		Dictionary<int, int> dictionary = dragonPartDictionary[level];
 		
-		foreach (KeyValuePair<int, int> ie in dictionary) {
-			weightSum += ie.Value;
+		foreach (KeyValuePair<int, int> entry in dictionary) {
+			weightSum += entry.Value;
 			if (index < weightSum) {
-				return ie.Key;
+				return entry.Key;
 			}
 		}
 		
@@ -272,7 +272,7 @@ public class RingPartsMaster {
 				int[] new_array = new int[filled];
 				ignoreTypes.CopyTo(new_array, 0);
 				ignoreTypes = new_array;
-				ignoreTypes[filled - 1] = (int)i;
+				ignoreTypes[filled - 1] = i;
 			}
 		}
 		

@@ -45,7 +45,7 @@ public class StageObjRival : MonoBehaviour {
 	void CommandSpawn() {
 		// When no rival exists, the command is dropped but the marker is still consumed.
 		if(GameRival.main != null) {
-			GameRival.main.RequestExitAndRespown(_param);
+			GameRival.main.RequestExitAndRespawn(_param);
 		}
 	}
 	

@@ -192,7 +192,7 @@ public class StageSeqDynamic : IStageSequence
 			}
 			else 
 			{
-				GameRival.main.RequestExitAndRespown (_currentRivalId);
+				GameRival.main.RequestExitAndRespawn (_currentRivalId);
 			}
 			_currentRivalState = !_currentRivalState;
 			_nextRivalGrid += rivalStep;
