@@ -139,72 +139,72 @@ public class SaveData : MonoBehaviour {
 	/// <summary>
 	/// 実績達成状況
 	/// </summary>
-	public bool[] achievements = new bool[128];
+	public bool[] achievements = new bool[AppConst.achievementCount];
 	
 	/// <summary>
 	/// 報告済み状況
 	/// </summary>
-	public bool[] reportedAchievements = new bool[128];
+	public bool[] reportedAchievements = new bool[AppConst.achievementCount];
 	
 	/// <summary>
 	/// ゲーム難易度のアンロック状況
 	/// </summary>
-	public bool[] difficultyUnlock = new bool[3];
+	public bool[] difficultyUnlock = new bool[(int)StageDifficulty.Count];
 	
 	/// <summary>
 	/// ゲーム難易度をクリアした回数
 	/// </summary>
-	public byte[] difficultyClearCount = new byte[3];
+	public byte[] difficultyClearCount = new byte[(int)StageDifficulty.Count];
 	
 	/// <summary>
 	/// ストーリーモードのスコア記録 / ノーマルモード
 	/// </summary>
-	public int[] stageRecordNormal = new int[40];
+	public int[] stageRecordNormal = new int[AppConst.areaCountAll];
 
 	/// <summary>
 	/// ストーリーモードのスコア記録 / ハードモード
 	/// </summary>
-	public int[] stageRecordHard = new int[40];
+	public int[] stageRecordHard = new int[AppConst.areaCountAll];
 	
 	/// <summary>
 	/// ストーリーモードの日付ランキング / ノーマルモード
 	/// </summary>
-	public int[] stageRecordDateNormal = new int[40];
+	public int[] stageRecordDateNormal = new int[AppConst.areaCountAll];
 
 	/// <summary>
 	/// ストーリーモードの日付ランキング / ハードモード
 	/// </summary>
-	public int[] stageRecordDateHard = new int[40];
+	public int[] stageRecordDateHard = new int[AppConst.areaCountAll];
 
 	/// <summary>
 	/// アーケードモードのスコアランキング / ノーマルモード
 	/// </summary>
-	public int[] arcadeRecordNormal = new int[20];
+	public int[] arcadeRecordNormal = new int[AppConst.arcadeRankCount];
 
 	/// <summary>
 	/// アーケードモードの日付ランキング / ノーマルモード
 	/// </summary>
-	public int[] arcadeRecordDateNormal = new int[20];
+	public int[] arcadeRecordDateNormal = new int[AppConst.arcadeRankCount];
 
 	/// <summary>
 	/// アーケードモードのスコアランキング / ハードモード
 	/// </summary>
-	public int[] arcadeRecordHard = new int[20];
+	public int[] arcadeRecordHard = new int[AppConst.arcadeRankCount];
 
 	/// <summary>
 	/// アーケードモードの日付ランキング / ハードモード
 	/// </summary>
-	public int[] arcadeRecordDateHard = new int[20];
+	public int[] arcadeRecordDateHard = new int[AppConst.arcadeRankCount];
 
 	/// <summary>
 	/// アーケードモードのスコアランキング / ベリーハードモード
 	/// </summary>
-	public int[] arcadeRecordVeryHard = new int[20];
+	public int[] arcadeRecordVeryHard = new int[AppConst.arcadeRankCount];
 
 	/// <summary>
 	/// アーケードモードの日付ランキング / ベリーハードモード
 	/// </summary>
-	public int[] arcadeRecordDateVeryHard = new int[20];
+	public int[] arcadeRecordDateVeryHard = new int[AppConst.arcadeRankCount];
 
 	/// <summary>
 	/// 追加整数データ（プレイ回数/走行距離/プレイ日時/各種フラグなど）
@@ -219,7 +219,7 @@ public class SaveData : MonoBehaviour {
 	/// <summary>
 	/// チュートリアルをパスしたフラグ
 	/// </summary>
-	public bool[] tutorialPassed = new bool[32];
+	public bool[] tutorialPassed = new bool[AppConst.tutorialPassedFlagCount];
 	
 	#endregion
 	
@@ -242,21 +242,21 @@ public class SaveData : MonoBehaviour {
 			_main = this;
 		}
 		
-		Application.targetFrameRate = 30;
+		Application.targetFrameRate = AppConst.targetFrameRate;
 
 		CommentMaster commentMaster = CommentMaster.instance;
-		commentMaster.Load("Data/wizch_comment");
+		commentMaster.Load(AppConst.fileNameCommentMaster);
 
 		TextMaster textMaster = TextMaster.instance;
 		// The text table is loaded before Load because Initialize takes the default player name
 		// from it.
-		textMaster.Load("Data/wizch_text");
+		textMaster.Load(AppConst.fileNameTextMaster);
 
 		ArcadeLevelMaster arcadeMaster = ArcadeLevelMaster.instance;
-		arcadeMaster.Load("Data/wizch_arcade");
+		arcadeMaster.Load(AppConst.fileNameArcadeLevelMaster);
 
 		RingPartsMaster ringMaster = RingPartsMaster.instance;
-		ringMaster.Load("Data/wizch_ring");
+		ringMaster.Load(AppConst.fileNameRingPartsMaster);
 
 		// データ読み込み
 		Load();
@@ -276,23 +276,23 @@ public class SaveData : MonoBehaviour {
 		visibleMileage = true;
 		visibleComment = true;
 		
-		System.Array.Clear(achievements, 0, 128);
-		System.Array.Clear(reportedAchievements, 0, 128);
-		System.Array.Clear(difficultyUnlock, 0, 3);
-		System.Array.Clear(difficultyClearCount, 0, 3);
-		System.Array.Clear(stageRecordNormal, 0, 40);
-		System.Array.Clear(stageRecordHard, 0, 40);
-		System.Array.Clear(stageRecordDateNormal, 0, 40);
-		System.Array.Clear(stageRecordDateHard, 0, 40);
-		System.Array.Clear(arcadeRecordNormal, 0, 20);
-		System.Array.Clear(arcadeRecordDateNormal, 0, 20);
-		System.Array.Clear(arcadeRecordHard, 0, 20);
-		System.Array.Clear(arcadeRecordDateHard, 0, 20);
-		System.Array.Clear(arcadeRecordVeryHard, 0, 20);
-		System.Array.Clear(arcadeRecordDateVeryHard, 0, 20);
+		System.Array.Clear(achievements, 0, AppConst.achievementCount);
+		System.Array.Clear(reportedAchievements, 0, AppConst.achievementCount);
+		System.Array.Clear(difficultyUnlock, 0, (int)StageDifficulty.Count);
+		System.Array.Clear(difficultyClearCount, 0, (int)StageDifficulty.Count);
+		System.Array.Clear(stageRecordNormal, 0, AppConst.areaCountAll);
+		System.Array.Clear(stageRecordHard, 0, AppConst.areaCountAll);
+		System.Array.Clear(stageRecordDateNormal, 0, AppConst.areaCountAll);
+		System.Array.Clear(stageRecordDateHard, 0, AppConst.areaCountAll);
+		System.Array.Clear(arcadeRecordNormal, 0, AppConst.arcadeRankCount);
+		System.Array.Clear(arcadeRecordDateNormal, 0, AppConst.arcadeRankCount);
+		System.Array.Clear(arcadeRecordHard, 0, AppConst.arcadeRankCount);
+		System.Array.Clear(arcadeRecordDateHard, 0, AppConst.arcadeRankCount);
+		System.Array.Clear(arcadeRecordVeryHard, 0, AppConst.arcadeRankCount);
+		System.Array.Clear(arcadeRecordDateVeryHard, 0, AppConst.arcadeRankCount);
 		System.Array.Clear(extraIntData, 0, 32);
 		rankingUid = string.Empty;
-		System.Array.Clear(tutorialPassed, 0, 32);
+		System.Array.Clear(tutorialPassed, 0, AppConst.tutorialPassedFlagCount);
 		
 		// New data starts with the first two difficulties unlocked and the third locked.
 		difficultyUnlock[0] = true;
@@ -312,7 +312,7 @@ public class SaveData : MonoBehaviour {
 	/// すべての難易度を解除します
 	/// </summary>
 	public void SetAllDifficultyOpened() {
-		for (int i = 0; i < 3; ++i) {
+		for (int i = 0; i < (int)StageDifficulty.Count; ++i) {
 			difficultyUnlock[i] = true;
 		}
 	}
@@ -331,9 +331,8 @@ public class SaveData : MonoBehaviour {
 		bool success = true;
 		
 		if (File.Exists(filepath)) {
-			// The stream variable is opened for reading here despite its name.
-			using (FileStream writeStream = File.Open(filepath, FileMode.Open))
-			using (BinaryReader reader = new BinaryReader(writeStream)) {
+			using (FileStream readStream = File.Open(filepath, FileMode.Open))
+			using (BinaryReader reader = new BinaryReader(readStream)) {
 				success = Load(reader);
 				if(success) {
 					DebugEx.Log(DebugFlags.Flags.Save, "data load is successful.");
@@ -390,7 +389,7 @@ public class SaveData : MonoBehaviour {
 			Debug.Log("save data version : " + this.version);
 			// Only version 1 is accepted; any other value makes the caller reset the data to
 			// defaults.
-			if (this.version != 1) {
+			if (this.version != AppConst.savedataVersion) {
 				return false;
 			}
 
@@ -400,17 +399,17 @@ public class SaveData : MonoBehaviour {
 			volumeSe = reader.ReadByte();
 			visibleMileage = reader.ReadBoolean();
 			visibleComment = reader.ReadBoolean();
-			for (int i = 0; i < 128; ++i) {
+			for (int i = 0; i < AppConst.achievementCount; ++i) {
 				achievements[i] = reader.ReadBoolean();
 			}
-			for (int i = 0; i < 128; ++i) {
+			for (int i = 0; i < AppConst.achievementCount; ++i) {
 				reportedAchievements[i] = reader.ReadBoolean();
 			}
-			for (int i = 0; i < 3; ++i) {
+			for (int i = 0; i < (int)StageDifficulty.Count; ++i) {
 				difficultyUnlock[i] = reader.ReadBoolean();
 			}
 			// Exactly three raw bytes, matching the three-byte write in Save.
-			reader.Read(difficultyClearCount, 0, 3);
+			reader.Read(difficultyClearCount, 0, (int)StageDifficulty.Count);
 			ReadIntArray(reader, stageRecordNormal);
 			ReadIntArray(reader, stageRecordHard);
 			ReadIntArray(reader, stageRecordDateNormal);
@@ -423,15 +422,15 @@ public class SaveData : MonoBehaviour {
 			ReadIntArray(reader, arcadeRecordDateVeryHard);
 			ReadIntArray(reader, extraIntData);
 			
-			rankingUid = ReadByteString(reader, 80);
+			rankingUid = ReadByteString(reader, AppConst.uidByteLength);
 			
-			for (int i = 0; i < 32; ++i) {
+			for (int i = 0; i < AppConst.tutorialPassedFlagCount; ++i) {
 				tutorialPassed[i] = reader.ReadBoolean();
 			}
 			
 			// Reported flags are written out but cleared after every load, so reports start over
 			// each run.
-			System.Array.Clear(reportedAchievements, 0, 128);
+			System.Array.Clear(reportedAchievements, 0, AppConst.achievementCount);
 			
 			success = true;
 		} catch (System.Exception e) {
@@ -446,7 +445,7 @@ public class SaveData : MonoBehaviour {
 		bool success = false;
 		try {
 			// Must match the version check in Load.
-			writer.Write((int)1); // version
+			writer.Write(AppConst.savedataVersion); // version
 
 			WriteByteString(writer, playerName, 32);
 			// Volumes are stored as single bytes, so only 0 to 255 survives a round trip.
@@ -454,16 +453,16 @@ public class SaveData : MonoBehaviour {
 			writer.Write((byte)volumeSe);
 			writer.Write(visibleMileage);
 			writer.Write(visibleComment);
-			for (int i = 0; i < 128; ++i) {
+			for (int i = 0; i < AppConst.achievementCount; ++i) {
 				writer.Write(achievements[i]);
 			}
-			for (int i = 0; i < 128; ++i) {
+			for (int i = 0; i < AppConst.achievementCount; ++i) {
 				writer.Write(reportedAchievements[i]);
 			}
-			for (int i = 0; i < 3; ++i) {
+			for (int i = 0; i < (int)StageDifficulty.Count; ++i) {
 				writer.Write(difficultyUnlock[i]);
 			}
-			writer.Write(difficultyClearCount, 0, 3);
+			writer.Write(difficultyClearCount, 0, (int)StageDifficulty.Count);
 			WriteIntArray(writer, stageRecordNormal);
 			WriteIntArray(writer, stageRecordHard);
 			WriteIntArray(writer, stageRecordDateNormal);
@@ -476,9 +475,9 @@ public class SaveData : MonoBehaviour {
 			WriteIntArray(writer, arcadeRecordDateVeryHard);
 			WriteIntArray(writer, extraIntData);
 			
-			WriteByteString(writer, rankingUid, 80);
+			WriteByteString(writer, rankingUid, AppConst.uidByteLength);
 			
-			for (int i = 0; i < 32; ++i) {
+			for (int i = 0; i < AppConst.tutorialPassedFlagCount; ++i) {
 				writer.Write(tutorialPassed[i]);
 			}
 			success = true;
@@ -497,12 +496,12 @@ public class SaveData : MonoBehaviour {
 
 		if (Application.platform == RuntimePlatform.WindowsEditor) {
 			// エディタではプロジェクトフォルダ直下に保存する
-			filepath = Directory.GetParent(Application.dataPath) + "/wizch.save";
+			filepath = Directory.GetParent(Application.dataPath) + "/" + dataPath;
 		} else if (Application.platform == RuntimePlatform.WindowsPlayer) {
-			filepath = "./wizch.save";
+			filepath = "./" + dataPath;
 		} else {
 			// 永続的でないパスに保存するとエラーが発生する
-			filepath = Application.persistentDataPath + "/wizch.save";
+			filepath = Application.persistentDataPath + "/" + dataPath;
 		}
 
 		return filepath;
@@ -552,13 +551,13 @@ public class SaveData : MonoBehaviour {
 		if (world < 1 || 10 < world) {
 			return 0; // World_One / Area_One
 		}
-		if (area < 1 || 4 < area) {
+		if (area < 1 || AppConst.areaCountInWorld < area) {
 			return 0; // World_One / Area_One
 		}
 
 		// Four areas per world, so world 3 area 2 gives (2 * 4) + 1 = 9; world and area outside 1
 		// to 10 and 1 to 4 map to 0.
-		return (world - 1) * 4 + (area - 1);
+		return (world - 1) * AppConst.areaCountInWorld + (area - 1);
 	}
 
 	#endregion
@@ -574,12 +573,12 @@ public class SaveData : MonoBehaviour {
 	/// </returns>
 	public int TrySetArcadeRecord(int score) {
 		int today = DateTimeToSecond(System.DateTime.Now);
-		int[] r = arcadeRecordRef;
+		int[] scores = arcadeRecordRef;
 
-		for (int i = 0; i < 20; ++i) {
+		for (int i = 0; i < AppConst.arcadeRankCount; ++i) {
 			// Uses <=, so a score equal to an existing entry ranks above it; with the list empty
 			// of real scores, any score of zero or more takes rank 1.
-			if (r[i] <= score) {
+			if (scores[i] <= score) {
 				InsertArcadeRecord(i, score, today);
 				return (i + 1); // rank
 			}
@@ -589,17 +588,17 @@ public class SaveData : MonoBehaviour {
 	}
 
 	private void InsertArcadeRecord(int rank, int score, int date) {
-		int[] r = arcadeRecordRef;
-		int[] d = arcadeRecordDateRef;
+		int[] scores = arcadeRecordRef;
+		int[] dates = arcadeRecordDateRef;
 
 		// Shifts entries down from slot 18 to 19, dropping the old last entry, to open slot rank.
 		for (int i = 18; i >= rank; --i) {
-			r[i + 1] = r[i];
-			d[i + 1] = d[i];
+			scores[i + 1] = scores[i];
+			dates[i + 1] = dates[i];
 		}
 
-		r[(int)rank] = score;
-		d[(int)rank] = date;
+		scores[rank] = score;
+		dates[rank] = date;
 	}
 
 	#endregion
@@ -615,7 +614,7 @@ public class SaveData : MonoBehaviour {
 	/// </returns>
 	public bool DifficultyIsUnlocked(StageDifficulty difficulty) {
 		// Out-of-range values return false rather than indexing the three-entry array.
-		if ((int)difficulty < 0 || 3 <= (int)difficulty) {
+		if ((int)difficulty < 0 || (int)StageDifficulty.Count <= (int)difficulty) {
 			return false;
 		}
 		return difficultyUnlock[(int)difficulty];
@@ -682,7 +681,7 @@ public class SaveData : MonoBehaviour {
 	/// <param name="difficulty">難易度 ID</param>
 	public bool CheckAndFlagUnlock(StageDifficulty difficulty) {
 		// Negative values are not caught here and would fail when indexing the array.
-		if ((int)difficulty >= 3) {
+		if ((int)difficulty >= (int)StageDifficulty.Count) {
 			return false;
 		}
 
@@ -878,7 +877,7 @@ public class SaveData : MonoBehaviour {
 			}
 			
 			// Missing Days を再設定する
-			extraIntData[19] = 1;
+			extraIntData[(int)ExtraDataItem.PlayCountInDay] = 1;
 		}
 		else {
 			// 日付けは跨いでいないが、時間帯が跨いでいた
@@ -975,7 +974,7 @@ public class SaveData : MonoBehaviour {
 	/// <param name="difficulty">難易度</param>
 	/// <returns>スコア配列の参照</returns>
 	public int[] getArcadeRecordRef(StageDifficulty difficulty) {
-		if ((int)difficulty < 0 || 3 <= (int)difficulty) {
+		if ((int)difficulty < 0 || (int)StageDifficulty.Count <= (int)difficulty) {
 			return new int[0];
 		}
 
@@ -994,7 +993,7 @@ public class SaveData : MonoBehaviour {
 	/// <param name="difficulty">難易度</param>
 	/// <returns>日付配列の参照</returns>
 	public int[] getArcadeRecordDateRef(StageDifficulty difficulty) {
-		if ((int)difficulty < 0 || 3 <= (int)difficulty) {
+		if ((int)difficulty < 0 || (int)StageDifficulty.Count <= (int)difficulty) {
 			return new int[0];
 		}
 
@@ -1017,7 +1016,7 @@ public class SaveData : MonoBehaviour {
 		get {
 			// stageDifficultyを確認している。
 			// 違う判定基準(引数)を与えたい場合は、getArcadeRecordRef()を使うことで判定ができる。
-			if ((int)stageDifficulty < 0 || 3 <= (int)stageDifficulty) {
+			if ((int)stageDifficulty < 0 || (int)StageDifficulty.Count <= (int)stageDifficulty) {
 				return new int[0];
 			}
 
@@ -1038,7 +1037,7 @@ public class SaveData : MonoBehaviour {
 		get {
 			// stageDifficultyを確認している。
 			// 違う判定基準(引数)を与えたい場合は、getArcadeRecordDateRef()を使うことで判定ができる。
-			if ((int)stageDifficulty < 0 || 3 <= (int)stageDifficulty) {
+			if ((int)stageDifficulty < 0 || (int)StageDifficulty.Count <= (int)stageDifficulty) {
 				return new int[0];
 			}
 

@@ -105,7 +105,7 @@ public class SceneRecordArcade : MonoBehaviour
     // ----------------------------------------
     // private functions
 
-    private void UpdateWorld()
+    private void UpdateRecordBoard()
     {
         ctrlRecord.SetRecordFromSaveData( (StageDifficulty)_difficultyIndex );
     }
@@ -126,49 +126,48 @@ public class SceneRecordArcade : MonoBehaviour
 
     private void BtnDiffChangeDelegate(IUIObject uiobj)
     {
-        UIButton button = uiobj as UIButton;
-        int tmp = 0;
+        int nextIndex = 0;
 
         // Cycles through the first _unlocked difficulties, wrapping to 0, e.g. with 2 unlocked,
         // index 1 goes to 0. The clamp keeps the index within 0 to 2.
-        tmp = Mathf.Clamp( ((_difficultyIndex + 1) % _unlocked), 0, 2 );
+        nextIndex = Mathf.Clamp( ((_difficultyIndex + 1) % _unlocked), 0, 2 );
 
         // The unlock check still runs, so a locked difficulty leaves the index unchanged.
-        if ( SaveData.main.DifficultyIsUnlocked((StageDifficulty)tmp ) )
+        if ( SaveData.main.DifficultyIsUnlocked((StageDifficulty)nextIndex ) )
         {
-            _difficultyIndex = tmp;
+            _difficultyIndex = nextIndex;
             updateDifficultyState();
         }
 
         AudioManager.main.PlaySe("se_cursor");
-        UpdateWorld();
+        UpdateRecordBoard();
     }
 
     private void BtnArrowPushedDelegate(IUIObject uiobj)
     {
         UIButton button = uiobj as UIButton;
         int dir = (int)button.Data;
-        int tmp = 0;
+        int nextIndex = 0;
 
         if (dir == 0)
         {
             // dir comes from the button's Data: 0 steps down and 1 steps up; any other value
-            // leaves tmp at 0.
-            tmp = Mathf.Clamp(_difficultyIndex - 1, 0, 2);
+            // leaves nextIndex at 0.
+            nextIndex = Mathf.Clamp(_difficultyIndex - 1, 0, 2);
         }
         else if (dir == 1)
         {
-            tmp = Mathf.Clamp(_difficultyIndex + 1, 0, 2);
+            nextIndex = Mathf.Clamp(_difficultyIndex + 1, 0, 2);
         }
 
-        if (SaveData.main.DifficultyIsUnlocked((StageDifficulty)tmp))
+        if (SaveData.main.DifficultyIsUnlocked((StageDifficulty)nextIndex))
         {
-            _difficultyIndex = tmp;
+            _difficultyIndex = nextIndex;
             updateDifficultyState();
         }
 
         AudioManager.main.PlaySe("se_cursor");
-        UpdateWorld();
+        UpdateRecordBoard();
     }
 
     private void BtnSubmitDelegate(IUIObject uiobj)

@@ -40,7 +40,7 @@ public class SceneRecordGameCenter : MonoBehaviour
         else if (uiobj == btnRanking)
         {
             // Opens the all-time leaderboard with the ID "1".
-            GameCenterBinding.showLeaderboardWithTimeScopeAndLeaderboard(GameCenterLeaderboardTimeScope.AllTime, "1");
+            GameCenterBinding.showLeaderboardWithTimeScopeAndLeaderboard(GameCenterLeaderboardTimeScope.AllTime, AppConst.gamecenterLeaderBoardId);
             AudioManager.main.PlaySe("se_decision");
         }
     }

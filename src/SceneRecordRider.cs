@@ -59,12 +59,12 @@ public class SceneRecordRider : MonoBehaviour
         // The first six entries of extraIntData are shown; the first is a distance in metres.
         int[] data = SaveData.main.extraIntData;
 
-        txtRecords[0].Text = ( data[0] ).ToString() + "m";
-        txtRecords[1].Text = ( data[1] ).ToString();
-        txtRecords[2].Text = ( data[2] ).ToString();
-        txtRecords[3].Text = ( data[3] ).ToString();
-        txtRecords[4].Text = ( data[4] ).ToString();
-        txtRecords[5].Text = ( data[5] ).ToString();
+        txtRecords[0].Text = ( data[(int)ExtraDataItem.TotalMileage] ).ToString() + "m";
+        txtRecords[1].Text = ( data[(int)ExtraDataItem.TotalJumpCount] ).ToString();
+        txtRecords[2].Text = ( data[(int)ExtraDataItem.TotalTransformCount] ).ToString();
+        txtRecords[3].Text = ( data[(int)ExtraDataItem.PlayCountInStageMode] ).ToString();
+        txtRecords[4].Text = ( data[(int)ExtraDataItem.PlayCountInArcadeMode] ).ToString();
+        txtRecords[5].Text = ( data[(int)ExtraDataItem.ApplicationStartCount] ).ToString();
     }
 
     private void BtnBackDelegate(IUIObject uiobj)

@@ -71,8 +71,7 @@ public class SceneRecordTop : MonoBehaviour
 
     private void BtnMenuDelegate(IUIObject uiobj)
     {
-        // btnStage never gets a delegate in Start, so this branch is not reached from the shown
-        // wiring.
+        // btnStage never gets a delegate in Start, so this branch is not reached.
         if (uiobj == btnStage)
         {
             Application.LoadLevel("RecordStage");

@@ -231,11 +231,11 @@ public class SceneResult : MonoBehaviour
         // Only the difficulty one above the one just played is checked; text 1109 plus its index
         // names it.
         StageDifficulty checkDiff = SaveData.main.stageDifficulty + 1;
-        bool check = SaveData.main.CheckAndFlagUnlock( checkDiff );
-        if (check)
+        bool unlocked = SaveData.main.CheckAndFlagUnlock( checkDiff );
+        if (unlocked)
         {
             AudioManager.main.PlaySe("se_stage_open");
-            SceneDialogBox.main.message = string.Format(TextMaster.GetText(1108), TextMaster.GetText(1109 + (int)checkDiff));
+            SceneDialogBox.main.message = string.Format(TextMaster.GetText(1108), TextMaster.GetText(TID.Difficulty_Lock + (int)checkDiff));
             SceneDialogBox.main.Show(SceneDialogBox.DialogType.Ok, false, SaveData.main.stageFinishStyle);
             yield return Worker.WaitForTrue(() => { return (SceneDialogBox.main.completed); });
         }
@@ -248,10 +248,10 @@ public class SceneResult : MonoBehaviour
     {
         // Achievement IDs 1 to 127 are checked; each newly flagged one shows its own dialog using
         // text 1000 plus its ID.
-        for (int i = 1; i < 128; ++i)
+        for (int i = 1; i < AppConst.achievementCount; ++i)
         {
-            bool check = SaveData.main.CheckAndFlagAchievement( i );
-            if (check)
+            bool achieved = SaveData.main.CheckAndFlagAchievement( i );
+            if (achieved)
             {
                 AudioManager.main.PlaySe("se_award");
                 SceneDialogBox.main.message = string.Format(TextMaster.GetText(1104), TextMaster.GetText(1000 + i));

@@ -174,10 +174,10 @@ public class SceneResultArcade : MonoBehaviour
     {
         // 新難易度開放のチェック
         StageDifficulty checkDiff = SaveData.main.stageDifficulty + 1;
-        bool check = SaveData.main.CheckAndFlagUnlock(checkDiff);
+        bool unlocked = SaveData.main.CheckAndFlagUnlock(checkDiff);
 
         // 最高難易度まで到達している場合はチェックできない　
-        if (check)
+        if (unlocked)
         {
             AudioManager.main.PlaySe("se_stage_open");
 
@@ -195,10 +195,10 @@ public class SceneResultArcade : MonoBehaviour
     {
         // Achievement ids 1..127; each newly flagged one shows its own dialog, one after another,
         // text id 1000 + id (id 5 uses text 1005).
-        for (var i = 1; i < 128; ++i)
+        for (var i = 1; i < AppConst.achievementCount; ++i)
         {
-            var check = SaveData.main.CheckAndFlagAchievement(i);
-            if (check)
+            var achieved = SaveData.main.CheckAndFlagAchievement(i);
+            if (achieved)
             {
                 AudioManager.main.PlaySe("se_award");
 

@@ -185,7 +185,7 @@ public class SceneSettings : MonoBehaviour
         }
         else if (uiobj == btnBgmUp)
         {
-            SaveData.main.volumeBgm = Mathf.Min(SaveData.main.volumeBgm + 1, 10);
+            SaveData.main.volumeBgm = Mathf.Min(SaveData.main.volumeBgm + 1, AppConst.volumeBgmMax);
             txtBgmVolume.Text = string.Format("{0}", SaveData.main.volumeBgm);
             AudioManager.main.AudioElements[0].audioSource.volume = SaveData.main.GetVolumeBgmRate();
         }
@@ -197,7 +197,7 @@ public class SceneSettings : MonoBehaviour
         }
         else if (uiobj == btnSeUp)
         {
-            SaveData.main.volumeSe = Mathf.Min(SaveData.main.volumeSe + 1, 10);
+            SaveData.main.volumeSe = Mathf.Min(SaveData.main.volumeSe + 1, AppConst.volumeSeMax);
             txtSeVolume.Text = string.Format("{0}", SaveData.main.volumeSe);
         }
 
@@ -258,6 +258,5 @@ public class SceneSettings : MonoBehaviour
 
     private void ListItemSnappedDelegate(IUIListObject item)
     {
-        int sndIndex = item.Index;
     }
 }

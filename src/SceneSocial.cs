@@ -153,8 +153,8 @@ public class SceneSocial : MonoBehaviour
 
     private void tweetTwitter()
     {
-        var tweetUrl = _twitterURL + _message;
-        openURL(tweetUrl);
+        var url = _twitterURL + _message;
+        openURL(url);
 
 
         saveSocialPush();
@@ -163,24 +163,24 @@ public class SceneSocial : MonoBehaviour
 
     private void feedFaceBook()
     {
-        var tweetUrl = _facebookURL + _message;
-        openURL(tweetUrl);
+        var url = _facebookURL + _message;
+        openURL(url);
 
         saveSocialPush();
     }
 
     private void voiceMixi()
     {
-        var tweetUrl = _mixiURL + _message;
-        openURL(tweetUrl);
+        var url = _mixiURL + _message;
+        openURL(url);
 
         saveSocialPush();
     }
 
     private void sendLINE()
     {
-        var tweetUrl = _LINEURL + _message;
-        openURL(tweetUrl);
+        var url = _LINEURL + _message;
+        openURL(url);
 
         saveSocialPush();
     }

@@ -209,14 +209,13 @@ public class SceneStyleSelect : MonoBehaviour
 	// #------------------------------------
 	private void UpdateWorld()
 	{
-		bool	isLocked = SaveData.main.DifficultyIsUnlocked(_difficulty);
+		bool	isUnlocked = SaveData.main.DifficultyIsUnlocked(_difficulty);
 
 		_sprStageNumber.Text = string.Format("{0:x}", _worldIndex);
 		int	i = 0;
 		for (; i < 4; ++i)
 		{
-			int	stage = (_worldIndex-1) * 4 + i;
-			_btnStages[i].controlIsEnabled = isLocked;
+			_btnStages[i].controlIsEnabled = isUnlocked;
 		}
 		SaveData.main.stageWorldIndex = _worldIndex;
 		SaveData.main.stageAreaIndex  = 1;
@@ -229,7 +228,7 @@ public class SceneStyleSelect : MonoBehaviour
 	private void SetupStageList()
 	{
 		// 開放されているうち最高の難易度を探す
-		int	selectableDifficulty = 3;
+		int	selectableDifficulty = (int)StageDifficulty.Count;
 		foreach (StageDifficulty diff in System.Enum.GetValues(typeof(StageDifficulty)))
 		{
 			if (diff == StageDifficulty.Count)
@@ -257,7 +256,7 @@ public class SceneStyleSelect : MonoBehaviour
 		_selectableDifficultyCount = selectableDifficulty;
 
 		// Assumes both button arrays hold at least three entries.
-		for (int i = 0; i < 3; ++i)
+		for (int i = 0; i < (int)StageDifficulty.Count; ++i)
 		{
 			if (i < _visibleDifficultyCount)
 			{

@@ -163,11 +163,11 @@ public class SceneTitleHowTo : MonoBehaviour
 		{
 			if (text.Text.StartsWith("$"))
 			{
-				int num = 0;
+				int textId = 0;
 				// Substring(1, 5) throws when the text has fewer than six characters.
-				if (int.TryParse(text.Text.Substring(1, 5), out num))
+				if (int.TryParse(text.Text.Substring(1, 5), out textId))
 				{
-					text.Text = TextMaster.GetText(num);
+					text.Text = TextMaster.GetText(textId);
 				}
 			}
 		}

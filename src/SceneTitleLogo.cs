@@ -31,7 +31,7 @@ public class SceneTitleLogo : MonoBehaviour
 		}
 		// The launch counter is incremented and saved before any fade, so it counts even if the
 		// splash is left early.
-		SaveData.main.extraIntData[5]++;
+		SaveData.main.extraIntData[(int)ExtraDataItem.ApplicationStartCount]++;
 		SaveData.main.Save();
 	
 		ScreenFader	fader = ScreenFader.main;

@@ -25,7 +25,7 @@ public class SceneTitlePresent : MonoBehaviour
 			btnWallpaper[i].SetValueChangedDelegate(BtnWallpaperDelegate);
 			btnWallpaper[i].controlIsEnabled = SaveData.main.CheckWallPaperUnlock(i);
 		}
-		Debug.Log("total:"+SaveData.main.extraIntData[0]);		
+		Debug.Log("total:"+SaveData.main.extraIntData[(int)ExtraDataItem.TotalMileage]);		
 	}
 	
 	void Update()
@@ -56,8 +56,8 @@ public class SceneTitlePresent : MonoBehaviour
 		string uidParam = SaveData.main.rankingUid;
 		// The wallpaper id comes from button Data, and the user's ranking uid is added to the
 		// query.
-		string typeParam = "" + ((IEZDragDrop)uiobj).Data;
-		string url = "http://wallpaper.example/dl_wallpaper.php?id="+uidParam+"&wpid="+typeParam;
+		string wallpaperIdParam = "" + ((IEZDragDrop)uiobj).Data;
+		string url = "http://wallpaper.example/dl_wallpaper.php?id="+uidParam+"&wpid="+wallpaperIdParam;
 		Application.OpenURL(url);
 		Application.LoadLevel("Title");
 	

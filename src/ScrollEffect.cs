@@ -64,9 +64,7 @@ public class ScrollEffect : MonoBehaviour
         if (_isScroll == false) return;
 
         // Xを、スクロール量を元に算出
-        float x = _startX - (_stageManager.totalRunLength - _startRunLength);
-
-        _position.x = x;
+        _position.x = _startX - (_stageManager.totalRunLength - _startRunLength);
 
         // transform反映
         _transform.localPosition = _position;
