@@ -35,9 +35,9 @@ public class StageObjGhoul : MonoBehaviour {
 		_stageManager = GameStageManager.main;
 		_stageObject = GetComponent <StageObject>();
 		_collider = GetComponent<BoxCollider>();
-		// True while tutorial 11 is not passed. Otherwise Range(0, 100) returns 0 to 99, so < 10
+		// True while the Ghoul tutorial is not passed. Otherwise Range(0, 100) returns 0 to 99, so < 10
 		// gives a 10% chance.
-		_commentInsert = (SaveData.main.CheckAndFlagTutorialPassed(11) == false) || UnityEngine.Random.Range(0, 100) < 10;
+		_commentInsert = (SaveData.main.CheckAndFlagTutorialPassed((int)TutorialPassedFlag.Ghoul) == false) || UnityEngine.Random.Range(0, 100) < 10;
 	}
 	
 	// Update is called once per frame
@@ -50,21 +50,21 @@ public class StageObjGhoul : MonoBehaviour {
 			return;
 		}
 		
-		float gh = getCurrentGroundHeight();
-		if(gh == 0f) {		// GameStageManager.GetHeightByViewPositionを使った場合0fが返却されることがある。
+		float groundHeight = getCurrentGroundHeight();
+		if(groundHeight == 0f) {		// GameStageManager.GetHeightByViewPositionを使った場合0fが返却されることがある。
 			// -128 lies below the -64 death line, so the ghoul falls and is destroyed.
-			gh = -128;      // 返却された場合は"落下して死ぬほどの低い地面である"と認識させる。
+			groundHeight = -128;      // 返却された場合は"落下して死ぬほどの低い地面である"と認識させる。
 		}
 		
 		// d is the ground minus the current height. For example, at height 100 with ground at 90,
 		// d = -10 and the ghoul snaps. With ground at 70, d = -30, so it keeps its height and
 		// falls under gravity.
-		float d = gh - _stageObject.height;
+		float d = groundHeight - _stageObject.height;
 		if(0 < d && d < _upSlopeHeight) {		// 導入の坂道
-			_stageObject.height = gh;
+			_stageObject.height = groundHeight;
 		}
 		else if(_downSlopeHeight <= d) {		// 下り坂
-			_stageObject.height = gh;
+			_stageObject.height = groundHeight;
 		}
 				
 		// 重力
@@ -72,9 +72,9 @@ public class StageObjGhoul : MonoBehaviour {
 		_stageObject.height += _velocityY*GameStageManager.deltaTime;
 		// The clamp applies only while falling. On landing it zeroes the velocity so gravity does
 		// not build up while grounded.
-		if(_velocityY < 0 && _stageObject.height < gh) {
+		if(_velocityY < 0 && _stageObject.height < groundHeight) {
 			_velocityY = 0;
-			_stageObject.height = gh;
+			_stageObject.height = groundHeight;
 		}
 		
 		// 移動

@@ -10,7 +10,7 @@ public class StageObjGoal : MonoBehaviour {
 		StageObject so = GetComponent <StageObject>();
 		
 		// 旗のスプライト表示
-		const int GOAL_FLAG = 9;
+		const int GOAL_FLAG = (int)StageObjectType.Rabit;
 		// The flag is spawned 28 grid cells ahead of this marker.
 		StageObjectCommand cmd = new StageObjectCommand(GOAL_FLAG, so.grid + 28, 0, 0);
 		StageObjectManager.main.SpawnObject(ref cmd);

@@ -19,7 +19,7 @@ public class StageObjRock : MonoBehaviour
 		_sprite = GetComponent<PackedSprite>();
 		_stageObject = GetComponent<StageObject>();
 		
-		// Shown on the first rock ever met, which also marks the BreakRock tutorial as passed;
+		// Shown on the first rock ever met, which also marks the Rock tutorial as passed;
 		// after that roughly 10% of rocks get a comment.
 		_commentInsert = !SaveData.main.CheckAndFlagTutorialPassed((int)TutorialPassedFlag.Rock) ||
 						 Random.Range( 0, 100 ) < 10;
@@ -30,7 +30,7 @@ public class StageObjRock : MonoBehaviour
 		_stageObject.height = _stageSequence.GetHeight( _stageObject.grid );
 		
 		// Fires once the rock scrolls left of x 960, so the comment plays a single time per rock.
-		if ( _commentInsert && _stageObject.position < 960.0f )
+		if ( _commentInsert && _stageObject.position < AppConst.viewWidth )
 		{
 			GameCommentView.main.SetCategorizedComment( CommentMaster.Category.ObjRock );
 			_commentInsert = false;

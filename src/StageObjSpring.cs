@@ -33,7 +33,7 @@ public class StageObjSpring : MonoBehaviour
 	{
 		_stageObject.height = _stageSequence.GetHeight( _stageObject.grid );
 		
-		if ( _commentInsert && _stageObject.position < 960.0f )
+		if ( _commentInsert && _stageObject.position < AppConst.viewWidth )
 		{
 			GameCommentView.main.SetCategorizedComment( CommentMaster.Category.TutoSpring );
 			_commentInsert = false;

@@ -42,16 +42,16 @@ public class StageObjStyleRing : MonoBehaviour
 			for ( int i = 0; i < 5; i ++ )
 			{
 				// in check
-				bool	isIn = false;
+				bool	isIgnored = false;
 				for ( int j = 0; j < ignoreList.Length; j ++ )
 				{
 					if ( ignoreList[ j ] == i )
 					{
-						isIn = true;
+						isIgnored = true;
 					}
 				}
 				
-				if ( isIn )
+				if ( isIgnored )
 				{
 					continue;
 				}
@@ -88,7 +88,7 @@ public class StageObjStyleRing : MonoBehaviour
 		}
 		
 		// スタイルリングが見えた
-		if ( _commentInsert && _stageObject.position < 960.0f )
+		if ( _commentInsert && _stageObject.position < AppConst.viewWidth )
 		{
 			GameCommentView.main.SetCategorizedComment( CommentMaster.Category.TutoStyleRing );
 			_commentInsert = false;
@@ -170,7 +170,7 @@ public class StageObjStyleRing : MonoBehaviour
 		int index = 0;
 		// Skips the current style among 0 to 3, so exactly three entries fill the three slots; a
 		// current style outside 0 to 3 would overflow the list.
-		for ( int i = 0; i < 4; i ++ )
+		for ( int i = 0; i < (int)GamePlayer.Style.Max; i ++ )
 		{
 			if ( GamePlayer.main.style == (GamePlayer.Style)i )
 			{

@@ -32,7 +32,7 @@ public class StageObjSwamp : MonoBehaviour
 		_stageObject = GetComponent<StageObject>();
 		// param[1] is the width in 16 px grid cells, e.g. 10 gives 160 px, and param[0] is the
 		// surface height.
-		_width = _stageObject.param[ 1 ] * 16.0f;
+		_width = _stageObject.param[ 1 ] * AppConst.gridWidth;
 		_stageObject.height = _stageObject.param[ 0 ];
 		
 		_height = 336;
@@ -72,7 +72,7 @@ public class StageObjSwamp : MonoBehaviour
 			_player.speedY = Mathf.Clamp( _player.speedY, -_speedCap, _speedCap );
 		}
 
-		if ( _commentInsert && _stageObject.position < 960.0f )
+		if ( _commentInsert && _stageObject.position < AppConst.viewWidth )
 		{
 			GameCommentView.main.SetCategorizedComment( CommentMaster.Category.ObjSwamp );
 			_commentInsert = false;

@@ -109,9 +109,7 @@ public class StageObjectFactory
 			return null;
 		}
 		
-		GameObject ans = Object.Instantiate( _prefabComment ) as GameObject;
-		
-		return ans;	// その場にぶら下げておく
+		return Object.Instantiate( _prefabComment ) as GameObject;	// その場にぶら下げておく
 	}
 	
 	private GameObject CreateJumpSpring( int grid, int[] param )
@@ -121,9 +119,7 @@ public class StageObjectFactory
 			return null;
 		}
 		
-		GameObject ans = Object.Instantiate( _prefabSpring ) as GameObject;
-		
-		return ans;	// その場にぶら下げておく
+		return Object.Instantiate( _prefabSpring ) as GameObject;	// その場にぶら下げておく
 	}
 	
 	private GameObject CreateRockObject()
@@ -241,7 +237,7 @@ public class StageObjectFactory
 		StageObject stageObject = obj.GetComponent<StageObject>();
 		
 		// 位置を合わせておく
-		obj.transform.localPosition = new Vector3( 16.0f * grid, 0.0f );
+		obj.transform.localPosition = new Vector3( AppConst.gridWidth * grid, 0.0f );
 		
 		if ( stageObject != null )
 		{

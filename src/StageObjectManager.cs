@@ -18,8 +18,8 @@ public class StageObjectManager : MonoBehaviour
 	/// <summary>
 	/// The spawn window runs from 2 grids behind to 62 grids ahead of the current run grid.
 	/// </summary>
-	private const int _spawnRangeMin = 0 - 2;
-	private const int _spawnRangeMax = 0 + 62;
+	private const int _spawnRangeMin = -2;
+	private const int _spawnRangeMax = 62;
 	private int _curSpawnRangeMax = 0;
 	private int _nextCommandGrid = 0;
 	
@@ -70,7 +70,7 @@ public class StageObjectManager : MonoBehaviour
 		_stageSequence = _stageManager.stageSequence;
     	// Set to -1 so the first Update always differs from totalRunGrid 0 and spawns the opening
     	// window.
-    	_curRunGrid = 0 -1;
+    	_curRunGrid = -1;
     	_curSpawnRangeMax = 0;
     	_nextCommandGrid = 0;
     	_transform.gameObject.DestroyAllChildren();

@@ -56,7 +56,7 @@ public class StageSeqDynamic : IStageSequence
 		// heightfield buffer
 		_heightField = new ushort[bufferLength];
 		_bufferField = new ushort[bufferLength];
-		_objectCommandList = new SortedList<int, StageObjectCommand>(256);
+		_objectCommandList = new SortedList<int, StageObjectCommand>(StageSeqData.objectCount);
 		
 		Initialize();
 	}
@@ -96,7 +96,7 @@ public class StageSeqDynamic : IStageSequence
 		{
 			// Negative grids read as flat ground at height 200, the same height GenerateFirst
 			// uses.
-			return 200f;
+			return AppConst.arcadeIntroGroundHeight;
 		}
 		
 		if ( _gridEndIndex <= grid )
@@ -125,16 +125,16 @@ public class StageSeqDynamic : IStageSequence
 
 		if ( length <= 0 ) return;
 
-		ushort[] sbp = new ushort[length];
+		ushort[] zeroHeights = new ushort[length];
 
-		for ( int i  = 0; i < sbp.Length; i++ )
+		for ( int i  = 0; i < zeroHeights.Length; i++ )
 		{
-			sbp[i] = 0;
+			zeroHeights[i] = 0;
 		}
 
 		// Zeroes the buffer slots of the discarded grids before the end is moved back to beginGrid,
 		// where the next slope starts from the height kept there.
-		OverWrite(beginGrid, sbp, 0, length, 0);
+		OverWrite(beginGrid, zeroHeights, 0, length, 0);
 
 		_gridEndIndex = beginGrid;
 		_partEndHeight = (ushort)GetHeight(beginGrid - 1);
@@ -266,12 +266,12 @@ public class StageSeqDynamic : IStageSequence
 		
 		// InterValSlope
 		int nextHeight = Mathf.Max(_currentPart.heightField[0]+_partBias, 0);
-		int er = nextHeight - _partEndHeight;
-		int dir = (int)Mathf.Sign(er);
+		int heightGap = nextHeight - _partEndHeight;
+		int dir = (int)Mathf.Sign(heightGap);
 		float ivsA = 3f;
-		// This is the slope speed for a constant rate of 3 reaching a height gap of er, capped at
-		// 6 grids per step; a gap of 27 gives 3, so the slope is 9 grids long.
-		float ivsV = Mathf.Sqrt(dir * er/ivsA);
+		// This is the slope speed for a constant rate of 3 reaching heightGap, capped at 6 grids per
+		// step; a gap of 27 gives 3, so the slope is 9 grids long.
+		float ivsV = Mathf.Sqrt(dir * heightGap/ivsA);
 		ivsV = dir * Mathf.Min(ivsV, 6);
 		
 		// Equal heights give a sign of 0, so no slope is added.
@@ -291,12 +291,12 @@ public class StageSeqDynamic : IStageSequence
     
     private void GenerateFirst()
     {
-        for (int i = 0; i < 60; i++)
+        for (int i = 0; i < AppConst.arcadeIntroGroundGrid; i++)
         {
-            _heightField[i] = 200;
+            _heightField[i] = AppConst.arcadeIntroGroundHeight;
         }
-        _gridEndIndex += 60;
-        _partEndHeight = 200;
+        _gridEndIndex += AppConst.arcadeIntroGroundGrid;
+        _partEndHeight = AppConst.arcadeIntroGroundHeight;
     }
 
 
@@ -320,7 +320,7 @@ public class StageSeqDynamic : IStageSequence
     	{
     		// A straight line from start to end over length samples; with length 1 this divides by
     		// zero.
-    		_bufferField[i] = (ushort)((float)i/(float)(length-1)*(endValue-startValue) + startValue);
+    		_bufferField[i] = (ushort)((float)i/(length-1)*(endValue-startValue) + startValue);
     	}
     	OverWrite(_gridEndIndex, _bufferField, 0, length, 0);
     	_gridEndIndex += length;
