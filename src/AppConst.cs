@@ -52,7 +52,7 @@ public static class AppConst {
 	public const int tutorialPassedFlagCount = 32;			// チュートリアルの通過状況（調整中。いま使ってるのは 0-1 の２つだけ）
 
 	/// <summary>
-	/// Achievement flag arrays are indexed by id up to 127, and the loops shown start at id 1.
+	/// Achievement flag arrays are indexed by id up to 127, and the loops over them start at id 1.
 	/// </summary>
 	public const int achievementCount = 128;				// ありうるアチーブメントの数（Trial含む）
 	/// <summary>
